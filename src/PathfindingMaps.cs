@@ -1,0 +1,42 @@
+using LORDABEX;
+using UnityEngine;
+
+public class PathfindingMaps : MonoBehaviour
+{
+    public PathGrid gridData;
+    public Astar astar;
+    public int spanX = 20;
+    public int spanZ = 20;
+    [SerializeField]
+	private bool b_walkable;
+    [SerializeField]
+    private GameObject Maps;
+    [HideInInspector]
+    public GameManager MnMaps;
+
+    public void InitStart()
+    {
+        Vector3 Postions = transform.position;
+        // UnlockMap also sets b_walkable, so rebuilding after an unlock makes every cell walkable.
+        gridData = new PathGrid(spanX, spanZ, b_walkable);
+        gridData.CalculateLinks(0);
+        astar = new Astar(gridData);
+    }
+    public void InitData(){
+        Vector3 Postions = transform.position;
+        gridData = new PathGrid(spanX, spanZ, b_walkable);
+        gridData.CalculateLinks(0);
+        astar = new Astar(gridData);
+    }
+    public void UnlockMap()
+    {
+        b_walkable = true;
+        // gridData is null until InitStart or InitData has run.
+        gridData.SetWalkable_all(b_walkable);
+        Vector3 Posotion = Maps.transform.position;
+        Posotion.z = -10;
+    }
+    void ActionMap(){
+        Maps.SetActive(true);
+    }
+}
