@@ -44,14 +44,6 @@ public class CaylaunamControll : MonoBehaviour
         {
             effSleeping.SetActive(true);
         }
-
-        // On the first rice planting, a start time of 0 makes the elapsed time huge, so the crop
-        // comes up ready at once.
-        if (PlayerPrefsController.getFirtTronglua() && loaiCay == EnumGame.LOAICAYLAUNAM.TRONGLUA)
-        {
-            PlayerPrefsController.setTimeStartCayln(idcongtrinh, loaiCay, idCay, 0);
-            ptCaylaunam();
-        }
     }
     void OnMouseDown()
     {

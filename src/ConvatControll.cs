@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.EventSystems;
+using Spine.Unity;
 
 /// <summary>
 /// Same growth cycle as the crop plot, for an animal: it is fed instead of watered and its state is

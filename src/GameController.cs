@@ -114,6 +114,7 @@ public class GameController : MonoBehaviour {
     private void Awake()
     {
         instance = this;
+        Util.checkFirtApp = PlayerPrefsController.getFirtApp();
        
         // Levels from 15 up are filled in at start-up, each 350 above the one before plus the
         // current saved level. So the curve depends on the level at launch: at level 4, if
@@ -454,7 +455,7 @@ public class GameController : MonoBehaviour {
                 break;
             case 1:
                 // Any other LOAI leaves the prefab's default sprite in place.
-                if (loai == EnumGame.LOAI.NOTHING)
+                if (loai == EnumGame.LOAI.TUOINUOC)
                 {
                     objInstan.transform.GetChild(0).GetChild(1).GetComponent<Image>().sprite = spLoai[0];
                 }

@@ -1,6 +1,7 @@
 using BitBenderGames;
 using DG.Tweening;
 using LORDABEX;
+using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -251,7 +251,7 @@ public class OrderControll : MonoBehaviour
 
     public void btnDeleteOrder()
     {
-        if (!PlayerPrefsController.getBuocHuongdan())
+        if (!PlayerPrefsController.getHuongdan())
         {
             PlayerPrefsController.newOrder(idBtnClick);
             checkOrder();

@@ -10,4 +10,6 @@ public class SanPham
     public string nameE;
     public int levelUnlock, timept, giaban, kcpt;
     public Sprite icon, icon_lock;
+    public Caytrong caytrong;
+    public NguyenLieu[] nguyenlieu;
 }

@@ -45,7 +45,7 @@ public class SmallHouse : MonoBehaviour {
     void Start () {
         if (!Util.checkTagmove(tag))
         {
-            float rotateload = PlayerPrefsController.getRotate(tag);
+            float rotateload = PlayerPrefsController.getRotate(tag, idcongtrinh);
             // A stored rotation of 0 means nothing was saved yet, so it falls back to 1, the
             // unflipped scale.
             if (rotateload == 0)
@@ -60,7 +60,7 @@ public class SmallHouse : MonoBehaviour {
             }
             else
             {
-                this.gameObject.transform.position = (Vector3)PlayerPrefsController.getVitri(tag);
+                this.gameObject.transform.position = (Vector3)PlayerPrefsController.getVitri(tag, idcongtrinh);
             }
             // The saved rotation is multiplied into the x scale, so a saved negative value loads
             // the building mirrored.

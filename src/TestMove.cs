@@ -19,7 +19,7 @@ public class TestMove : MonoBehaviour {
 
             m_touchTime = Time.realtimeSinceStartup;
             m_touchPos = Input.mousePosition;
-            Node startNode = new Node((int)GameManager.instance.FindNodeInMaps(this.transform.position).x, (int)GameManager.instance.FindNodeInMaps(this.transform.position).y);
+            notStart = new Node((int)GameManager.instance.FindNodeInMaps(this.transform.position).x, (int)GameManager.instance.FindNodeInMaps(this.transform.position).y);
         }
         else if (Input.GetMouseButtonUp(0) && Time.realtimeSinceStartup - m_touchTime < 0.2f)
         {
