@@ -76,7 +76,10 @@ namespace UnityEngine
             foreach (var t in types)
                 foreach (var f in t.GetFields(statics))
                     if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            foreach (var t in types) if (t.TypeInitializer != null) RerunStaticInitializer(t);
+            // Twice, so an initializer that reads another type's statics (DailyTaskControll.keys
+            // reads Util's names) sees them set again whatever order the types come in.
+            for (int pass = 0; pass < 2; pass++)
+                foreach (var t in types) if (t.TypeInitializer != null) RerunStaticInitializer(t);
         }
 
         // TypeInitializer.Invoke does nothing once the type is initialized, so the static
