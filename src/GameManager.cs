@@ -489,8 +489,9 @@ public class GameManager : MonoBehaviour
     public void RemoveArray(Vector3 pos)
     {
         Vector3 pointPos = FindNodeInMaps(pos);
-        // Only myArray is cleared here; the walkability in gridData is left as it is.
+        // The cell is freed in myArray and made walkable again in gridData.
         myArray[(int)pointPos.x, (int)pointPos.y] = 0;
+        gridData.SetWalkable((int)pointPos.x, (int)pointPos.y, true);
 
     }
     public void LockCam()
