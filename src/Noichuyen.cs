@@ -193,6 +193,8 @@ public class Noichuyen : MonoBehaviour
     public void talk12()
     {
         PlayerPrefsController.setHuongdan(1);
+        // The tutorial's sale used order slot 0, so quest 0's order (seeded at first launch) goes back.
+        OrderControll.instance.newOrderNhiemvu(15, 1);
         GameController.instance.tatUIMain(false);
         playerTalk.SetActive(true);
         player.GetComponent<GotoMouse>().setAnimPlayer("talk");
