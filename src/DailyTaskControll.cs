@@ -47,9 +47,9 @@ public class DailyTaskControll : MonoBehaviour
     }
 
     /// <summary>
-    /// The one new-day check, run by DailyGiftControll each time the daily dialog opens: a new
-    /// calendar day clears the counters, the points and the boxes, and moves the daily gift on when
-    /// today's was taken.
+    /// The new-day check, run by GameController at launch and by DailyGiftControll each time the
+    /// daily dialog opens: a new calendar day clears the counters, the points and the boxes, and
+    /// moves the daily gift on when today's was taken.
     /// </summary>
     public static void checkNgayMoi()
     {
@@ -73,9 +73,36 @@ public class DailyTaskControll : MonoBehaviour
         }
     }
 
-    public void loadDailyTask()
+    /// <summary>
+    /// Run by PlayerPrefsController.addDailyTask at each count: stores the points today's counters
+    /// earn and lets GameController.checkChamdoDaily show the red dot for a box they open, before
+    /// the dialog is ever opened. The dialog may not have woken yet, so it is reached through
+    /// GameController's dialog[6].
+    /// </summary>
+    public static void luuPts()
+    {
+        PlayerPrefsController.setPts(GameController.instance.dialog[6].GetComponent<DailyTaskControll>().tinhPts());
+        GameController.instance.checkChamdoDaily();
+    }
+
+    /// <summary>
+    /// Each task at its target earns its points.
+    /// </summary>
+    private int tinhPts()
     {
         int pts = 0;
+        for (int i = 0; i < keys.Length; i++)
+        {
+            if (PlayerPrefsController.getDailyTask(keys[i]) >= targets[i])
+            {
+                pts += points[i];
+            }
+        }
+        return pts;
+    }
+
+    public void loadDailyTask()
+    {
         for (int i = 0; i < keys.Length; i++)
         {
             int dem = PlayerPrefsController.getDailyTask(keys[i]);
@@ -83,11 +110,8 @@ public class DailyTaskControll : MonoBehaviour
             itemTasks[i].transform.GetChild(1).GetComponent<Text>().text = (dem > targets[i] ? targets[i] : dem) + "/" + targets[i];
             itemTasks[i].transform.GetChild(2).GetComponent<Text>().text = "+" + points[i];
             itemTasks[i].transform.GetChild(3).gameObject.SetActive(dem >= targets[i]);
-            if (dem >= targets[i])
-            {
-                pts += points[i];
-            }
         }
+        int pts = tinhPts();
         // GameController.checkChamdoDaily reads the stored sum for the red dot.
         PlayerPrefsController.setPts(pts);
         txtPts.text = pts + "";

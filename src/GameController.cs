@@ -179,6 +179,8 @@ public class GameController : MonoBehaviour {
             Util.viewPlayer = true;
             PlayerPrefsController.setHuongdan(1);
         }
+        // A new day clears the daily tasks at launch, before today's first counts.
+        DailyTaskControll.checkNgayMoi();
 
         Util.showQc();
 

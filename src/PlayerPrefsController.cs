@@ -924,6 +924,7 @@ public class PlayerPrefsController
 	public static void addDailyTask(string loai, int vl)
 	{
 		PlayerPrefs.SetInt(loai, getDailyTask(loai)+ vl);
+		DailyTaskControll.luuPts();
 	}
 
     public static int getDailyTask(string loai)
