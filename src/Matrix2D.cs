@@ -39,6 +39,8 @@ public class Matrix2D
     public Matrix2D Scale(float x, float y)
     {
         this.a *= x;
+        this.b *= y;
+        this.c *= x;
         this.d *= y;
         this.tx *= x;
         this.ty *= y;

@@ -140,12 +140,12 @@ public class Nhanvatdichuyen : MonoBehaviour {
         {
             // Unlike Nhanvatcontroll, checkmove is never cleared here, so the character keeps
             // moving and picks a new step on each arrival.
-            if (Vector3.Distance(nhanvat.transform.position, transform.TransformPoint(GameManager.instance.NodeToCenterLocalPos(x, y, 0))) == 0)
+            if (Vector3.Distance(nhanvat.transform.position, GameManager.instance.transform.TransformPoint(GameManager.instance.NodeToCenterLocalPos(x, y, 0))) == 0)
             {
                 checkvitri = true;
             }
             nhanvat.transform.position = Vector3.MoveTowards(nhanvat.transform.position,
-                transform.TransformPoint(GameManager.instance.NodeToCenterLocalPos(x, y, 0)),
+                GameManager.instance.transform.TransformPoint(GameManager.instance.NodeToCenterLocalPos(x, y, 0)),
                 0.2f * Time.deltaTime);
         }
     }
