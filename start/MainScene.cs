@@ -194,7 +194,10 @@ public class MainScene
         var buttons = new[] { btnSetting, btnShop, btnReward, btnTask, btnNhiemvu };
         foreach (var b in buttons) b.gameObject.AddComponent<BtnClickPlaySound>();
         DataLoader.Set(gc, "objMain", Array.ConvertAll(buttons, b => b.gameObject));
-        DataLoader.Set(gc, "chamdo", new[] { Obj("chamdoShop", btnShop.transform), Obj("chamdoDaily", btnTask.transform) });
+        var chamdo = new[] { Obj("chamdoShop", btnShop.transform), Obj("chamdoDaily", btnTask.transform) };
+        // The red dots start hidden; the game shows them when there is something to see.
+        foreach (var dot in chamdo) dot.SetActive(false);
+        DataLoader.Set(gc, "chamdo", chamdo);
         DataLoader.Set(gc, "avatarCharacter", new[] { Obj("avatar0", main), Obj("avatar1", main) });
         DataLoader.Set(gc, "character", new[] { Obj("character0", main), Obj("character1", main) });
         DataLoader.Set(gc, "nhanvat", player);
@@ -216,7 +219,11 @@ public class MainScene
         circle.radius = 0.2f;
         circle.isTrigger = true;
         follow.AddComponent<Rigidbody2D>();
-        DataLoader.Set(follow.AddComponent<ObjFollow>(), "spr", sprite);
+        var followScript = follow.AddComponent<ObjFollow>();
+        DataLoader.Set(followScript, "spr", sprite);
+        // The prefab's own values: a follower is no tool and no feed until GameController says so.
+        followScript.loai = EnumGame.LOAI.NULL;
+        followScript.convat = EnumGame.CONVAT.NULL;
         DataLoader.Set(gc, "objFollow", follow);
 
         var moveBar = EngineHost.Prefab("cvMove");
@@ -323,7 +330,7 @@ public class MainScene
             float cx = (i - 1) % 2, cz = (i - 1) / 2;
             var plot = Obj("plot" + i, body, (cx - cz) * 0.45f, (cx + cz + 1) * 0.261f, -0.01f);
             plot.AddComponent<SpriteRenderer>();
-            Box(plot, 0.6f, 0.34f);
+            Box(plot, 0.45f, 0.26f);
             var crop = Obj("crop", plot.transform).AddComponent<SpriteRenderer>();
             var odat = plot.AddComponent<OdatControll>();
             odat.idCay = i;
@@ -657,8 +664,8 @@ public class MainScene
         var gift = dialog.AddComponent<DailyGiftControll>();
         DataLoader.Fill(task, "DailyTaskControll");
         DataLoader.Fill(gift, "DailyGiftControll");
-        Btn(dialog.transform, "btnClose", dialog.AddComponent<DialogControl>().btnCloseClick);
         var panel = Obj("panel", dialog.transform).transform;
+        Btn(dialog.transform, "btnClose", dialog.AddComponent<DialogControl>().btnCloseClick);
         Lang(Btn(panel, "tabTask", () => gift.btnTabClick(0)).transform, "DAILY TASK");
         Lang(Btn(panel, "tabGift", () => gift.btnTabClick(1)).transform, "DAILY GIFT");
         var tasks = Obj("tasks", panel).transform;
@@ -689,6 +696,7 @@ public class MainScene
         {
             int day = i;
             var item = Btn(list, "day" + i, () => gift.btnNhanQuaClick(day)).transform;
+            item.localPosition = new Vector3(-1.75f + 0.5f * i, 0, 0);
             Obj("icon", item).AddComponent<Image>();
             Label(item, "amount");
             Obj("taken", item);
@@ -758,14 +766,15 @@ public class MainScene
         var npcTalk = Btn(go.transform, "npcTalk", talk.btnNpcTalkClick).gameObject;
         btnPlayerTalk = playerTalk.GetComponent<Button>();
         btnNpcTalk = npcTalk.GetComponent<Button>();
-        Obj("bubble", npcTalk.transform);
+        // Child 0, which setActiveNpc leaves alone, holds the line; children 1-5 are the portraits.
+        var bubble = Obj("bubble", npcTalk.transform);
         for (int i = 1; i <= 5; i++) Obj("portrait" + i, npcTalk.transform);
         playerTalk.SetActive(false);
         npcTalk.SetActive(false);
         DataLoader.Set(talk, "playerTalk", playerTalk);
         DataLoader.Set(talk, "npcTalk", npcTalk);
         DataLoader.Set(talk, "txtPlayerTalk", Label(playerTalk.transform, "txt"));
-        DataLoader.Set(talk, "txtNpcTalk", Label(npcTalk.transform, "txt"));
+        DataLoader.Set(talk, "txtNpcTalk", Label(bubble.transform, "txt"));
         hdThuhoach = Dialog("hdThuhoach");
         Lang(hdThuhoach.transform, "Harvest");
         Lang(Btn(hdThuhoach.transform, "btnContinue", () => talk.btnContinue(hdThuhoach)).transform, "Continue");
