@@ -18,7 +18,6 @@ public class MainScene
     public SoundController sound;
     public OrderControll orderHouse;
     public GameObject barn, storehouse, player, levelUpShortcut;
-    public Noichuyen noichuyen;
     public GameObject[] npcs;
     public Text txtLevel, txtExp, txtGold, txtGem;
     public Button btnSetting, btnShop, btnReward, btnTask, btnNhiemvu;
@@ -80,7 +79,7 @@ public class MainScene
         orderHouse = OrderHouse();
         barn = Warehouse("nhanongsan", Node(57, 40), 0);
         storehouse = Warehouse("nhakho", Node(40, 57), 1);
-        noichuyen = Tutorial();
+        Tutorial();
         levelUpShortcut = Obj("levelup", null, Node(62, 62).x, Node(62, 62).y, Node(62, 62).y);
         Box(levelUpShortcut, 0.6f, 0.6f);
         levelUpShortcut.AddComponent<muosedownlevelup>();
@@ -758,7 +757,7 @@ public class MainScene
         return sound;
     }
 
-    Noichuyen Tutorial()
+    void Tutorial()
     {
         var go = Obj("Noichuyen", canvas);
         var talk = go.AddComponent<Noichuyen>();
@@ -788,7 +787,6 @@ public class MainScene
         DataLoader.Set(talk, "player", player);
         DataLoader.Set(talk, "effNoichuyen", EngineHost.Prefab("effNoichuyen"));
         DataLoader.Set(talk, "dialogDailyGif", dialogs[6]);
-        return talk;
     }
 
     // ---------------------------------------------------------------- helpers

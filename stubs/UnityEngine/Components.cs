@@ -55,7 +55,6 @@ namespace UnityEngine
         internal bool done;
         internal int resumeFrame;
         internal double resumeTime;
-        internal Coroutine waitFor;
     }
 
     public sealed class WaitForSeconds

@@ -160,7 +160,7 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray()) if (IsLive(b) && b.started) Send(b, "Update");
             DG.Tweening.ShortcutExtensions.Step();
             foreach (var c in coroutines.ToArray())
-                if (!c.done && frame >= c.resumeFrame && now - Eps > c.resumeTime && (c.waitFor == null || c.waitFor.done)) Advance(c);
+                if (!c.done && frame >= c.resumeFrame && now - Eps > c.resumeTime) Advance(c);
             coroutines.RemoveAll(c => c.done);
             foreach (var b in behaviours.ToArray()) if (IsLive(b) && b.started) Send(b, "LateUpdate");
             CheckTriggers();
@@ -306,7 +306,6 @@ namespace UnityEngine
             var yielded = c.routine.Current;
             c.resumeFrame = frame + 1;
             c.resumeTime = yielded is WaitForSeconds wait ? now + wait.seconds : 0;
-            c.waitFor = yielded as Coroutine;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
