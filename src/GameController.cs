@@ -933,6 +933,7 @@ public class GameController : MonoBehaviour {
         }
         PlayerPrefsController.addExp(kinhnghiem);
         PlayerPrefsController.setExp(0);
+        loadUIMain();
         destroyObjInstance();
     }
     public void delayMouseDown()

@@ -333,14 +333,15 @@ public class OrderControll : MonoBehaviour
 
     IEnumerator delayInstanceVP()
     {
+        // Gold and exp are read when the balloon is collected, before a next send can overwrite them.
+        int gold = PlayerPrefsController.getGoldOrder(), exp = PlayerPrefsController.getExpOrder();
         yield return new WaitForSeconds(1f);
-        GameController.instance.instanceObjNhan(khicau.position, GameController.instance.iconGold, PlayerPrefsController.getGoldOrder(), (Util.checkLanguage() ? "vàng" : "gold"));
+        GameController.instance.instanceObjNhan(khicau.position, GameController.instance.iconGold, gold, (Util.checkLanguage() ? "vàng" : "gold"));
         yield return new WaitForSeconds(1f);
-        GameController.instance.instanceObjNhan(khicau.position, GameController.instance.iconExp, PlayerPrefsController.getExpOrder(), (Util.checkLanguage() ? "kinh nghiệm" : "exp"));
+        GameController.instance.instanceObjNhan(khicau.position, GameController.instance.iconExp, exp, (Util.checkLanguage() ? "kinh nghiệm" : "exp"));
         yield return new WaitForSeconds(.5f);
-        // Gold and exp are read from prefs at payout time, not when the balloon is tapped.
-        PlayerPrefsController.addGold(PlayerPrefsController.getGoldOrder());
-        PlayerPrefsController.addExp(PlayerPrefsController.getExpOrder());
+        PlayerPrefsController.addGold(gold);
+        PlayerPrefsController.addExp(exp);
 
     }
 

@@ -75,6 +75,8 @@ public class SmallHouse : MonoBehaviour {
                 }
             }
         }
+        // The facing as loaded here or by GameController.loadDatamap, which ButtonYes saves.
+        rotate = transform.localScale.x;
         this.gameObject.transform.position = GameManager.instance.posNew(this.gameObject.transform.position);
         animHouse = transform.GetChild(0).GetComponent<Animator>();
         if (boxPoyVacham)
@@ -325,10 +327,12 @@ public class SmallHouse : MonoBehaviour {
         // Captured before the reset, so the removal effect plays where the building was dropped,
         // not at the old spot.
         Vector2 posThu = transform.position;
+        // A flip is undone by flipping back, so the children it flipped and rotate follow.
+        if (transform.localScale.x != oldLocalscale.x) ButtonRotate();
         transform.localScale = oldLocalscale;
         transform.position = Util.posOld;
-        // A moved building takes its cells back at the restored position. A cancelled purchase
-        // instead clears both recorded positions and is destroyed.
+        // A moved building takes its cells back at the restored position. A cancelled purchase,
+        // which never claimed cells, is destroyed.
         if (!checkInstance)
         {
             for (int x = 0; x < sizeX; x++)
@@ -345,11 +349,8 @@ public class SmallHouse : MonoBehaviour {
         endMove();
         if (checkInstance)
         {
-            Debug.Log("RemoveArray(posInstance)=>"+ posInstance);
             checkInstance = false;
             Util.checkInstance = false;
-            GameManager.instance.RemoveArray(Util.posOld);
-            GameManager.instance.RemoveArray(posInstance);
             Destroy(this.gameObject);
             GameController.instance.playEff(3, posThu);
         }

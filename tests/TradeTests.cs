@@ -78,12 +78,16 @@ public class TradeTests
         Assert.Equal(Describe(fresh), Describe(PlayerPrefsController.getListOrder()[1]));
         Assert.Equal(fresh.gold + "", OrderPanel(farm).GetChild(1).GetComponent<Text>().text);
         farm.Click(farm.Scene.btnCloseOrder);
+        foreach (var n in fresh.nguyenLieus) PlayerPrefsController.addKho(n.idsanpham, n.soluong);
 
-        // back after 22 s: a tap pays the sent order's gold and exp
-        farm.Run(1.4f);
+        // back after 22 s: a tap pays the sent order's gold and exp, even when the new order is sent before the payout
+        farm.Run(5.1f);
         Assert.Equal(gold, PlayerPrefsController.getGold());
         farm.Tap(house.gameObject, 0.4f);
         Assert.False(farm.Scene.dialogOrder.activeInHierarchy);
+        farm.Tap(house.gameObject, 0.4f);
+        farm.Click(OrderButton(farm, 1).GetComponent<Button>());
+        farm.Click(farm.Scene.btnSend);
         farm.Run(3);
         Assert.Equal(gold + sent.gold, PlayerPrefsController.getGold());
         Assert.Equal(exp + sent.exp, PlayerPrefsController.getExp());
@@ -142,6 +146,17 @@ public class TradeTests
 
     static int Cell(Farm farm, float x, float z) => farm.Scene.gameManager.myArray[(int)x, (int)z];
 
+    /// <summary>Presses and holds a building until it moves, then drags it to a point.</summary>
+    static void HoldAndDrag(Farm farm, GameObject building, Vector3 to)
+    {
+        EngineHost.PointerDown(Farm.Screen(building.transform.position + new Vector3(0, 0.5f, 0)));
+        farm.Run(1.3f);
+        EngineHost.PointerMove(Farm.Screen(to));
+        EngineHost.Frame();
+        EngineHost.PointerUp();
+        EngineHost.Frame();
+    }
+
     [Fact]
     public void ABoughtBuildingIsPlacedAndPaidOnConfirm()
     {
@@ -193,7 +208,12 @@ public class TradeTests
         Assert.Equal(1, Cell(farm, 37, 51));
         Assert.False(Util.checkInstance);
 
-        // a lemon tree is bought and cancelled: removed, nothing taken
+        // with the view on the windmill, a lemon tree is bought and cancelled: removed, nothing taken, no cell freed
+        farm.Tap(Farm.Building("coixaygio").transform.position + new Vector3(0, 0.8f, 0));
+        farm.Run(1);
+        farm.Tap(MainScene.Node(30, 30));
+        var viewed = farm.Scene.gameManager.FindNodeInMaps(farm.Scene.gameManager.posNew(Util.centerCamera()));
+        Assert.Equal(1, Cell(farm, viewed.x, viewed.y));
         farm.Click(farm.Scene.btnShop);
         Assert.Equal("1/2", ShopItem(farm, 1).GetChild(4).GetComponent<Text>().text);
         farm.Click(ShopItem(farm, 7).GetComponent<Button>());
@@ -204,6 +224,7 @@ public class TradeTests
         Assert.Equal(400, PlayerPrefsController.getGold());
         Assert.Equal(1, PlayerPrefsController.getBuilding("caychanh"));
         Assert.False(Util.checkInstance);
+        Assert.Equal(1, Cell(farm, viewed.x, viewed.y));
     }
 
     [Fact]
@@ -282,21 +303,35 @@ public class TradeTests
         Assert.Equal(1, Cell(farm, 37, 51));
         Assert.Equal(0, Cell(farm, 44, 52));
 
-        // moved and flipped again, then cancelled: back where and as it was
-        EngineHost.PointerDown(Farm.Screen(tree.transform.position + new Vector3(0, 0.5f, 0)));
-        farm.Run(1.3f);
-        EngineHost.PointerMove(Farm.Screen(MainScene.Node(33.5f, 40.5f)));
-        EngineHost.Frame();
-        EngineHost.PointerUp();
-        EngineHost.Frame();
+        // loaded flipped, moved without a flip: saved flipped
+        HoldAndDrag(farm, tree, MainScene.Node(38.5f, 56.5f));
+        At(MainScene.Node(38, 56), tree);
+        farm.Click(MoveButton(tree, 0));
+        Assert.False(Util.checkDiChuyen);
+        Assert.Equal(-1, PlayerPrefsController.getRotate("caychanh", 0));
+
+        // moved and flipped again, then cancelled: back where and as it was, and saved so by a later move
+        HoldAndDrag(farm, tree, MainScene.Node(33.5f, 40.5f));
         At(MainScene.Node(33, 40), tree);
         farm.Click(MoveButton(tree, 2));
         farm.Click(MoveButton(tree, 1));
-        At(MainScene.Node(36, 50), tree);
+        At(MainScene.Node(38, 56), tree);
         Assert.Equal(-1, tree.transform.localScale.x);
-        Assert.Equal(1, Cell(farm, 37, 51));
+        Assert.Equal(1, Cell(farm, 39, 57));
         Assert.Equal(0, Cell(farm, 33, 40));
         Assert.False(Util.checkDiChuyen);
+        HoldAndDrag(farm, tree, MainScene.Node(36.5f, 50.5f));
+        farm.Click(MoveButton(tree, 0));
+        Assert.Equal(-1, PlayerPrefsController.getRotate("caychanh", 0));
+
+        // the windmill flipped and cancelled: its production panel and blades are back as well
+        var mill = Farm.Building("coixaygio");
+        HoldAndDrag(farm, mill, MainScene.Node(40.5f, 62.5f));
+        farm.Click(MoveButton(mill, 2));
+        farm.Click(MoveButton(mill, 1));
+        Assert.Equal(1, mill.transform.localScale.x);
+        Assert.Equal(1, mill.transform.GetChild(1).localScale.x);
+        Assert.Equal(1, mill.transform.GetChild(0).GetChild(2).localScale.x);
     }
 
     // ---------------------------------------------------------------- job 11, levels

@@ -47,6 +47,7 @@ public class TutorialTests
         Assert.Equal(4, Util.vitri);
         Assert.Equal(2, PlayerPrefsController.getLevel());
         Assert.Equal(500 - 4 + 100, PlayerPrefsController.getGold());
+        Assert.Equal(PlayerPrefsController.getExp() + "/" + s.gameController.targetExp[2], s.txtExp.text);
         farm.Click(Child(s.dialogs[8], "btnClose").GetComponent<Button>());
         NpcTalks(farm, mouse.hdPos2, 4, 2);
         farm.Click(s.btnNpcTalk);
