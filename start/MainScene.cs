@@ -72,8 +72,10 @@ public class MainScene
         npcs = new GameObject[5];
         Vector3[] npcCells = { Node(48, 43), Node(43, 47), Node(53, 56), Node(57, 48), Node(44, 38) };
         for (int i = 0; i < npcs.Length; i++) npcs[i] = Npc("npc" + i, npcCells[i], i);
-        gameManager = GameManagerObject();
+        // GameController first: its Start ends a tutorial left on an earlier start before
+        // GameManager's Start reads the flag to set the NPCs going.
         gameController = GameControllerObject();
+        gameManager = GameManagerObject();
         sound = SoundObject();
         QuestObjects();
         orderHouse = OrderHouse();
@@ -247,7 +249,9 @@ public class MainScene
         DataLoader.Set(gc, "effEmoij", Prefabs("emoij", 3));
         DataLoader.Set(gc, "handHD", Prefabs("hand", 2));
         DataLoader.Set(gc, "objMay", Obj("may", canvas));
-        DataLoader.Set(gc, "mandem", Obj("mandem", canvas));
+        var fade = Obj("mandem", canvas);
+        fade.SetActive(false);
+        DataLoader.Set(gc, "mandem", fade);
         gameController = gc;
         gc.dialog = Dialogs(gc);
         dialogs = gc.dialog;
@@ -331,6 +335,7 @@ public class MainScene
             plot.AddComponent<SpriteRenderer>();
             Box(plot, 0.45f, 0.26f);
             var crop = Obj("crop", plot.transform).AddComponent<SpriteRenderer>();
+            plot.AddComponent<AudioSource>().clip = new AudioClip("tuoicay");
             var odat = plot.AddComponent<OdatControll>();
             odat.idCay = i;
             DataLoader.Set(odat, "smallHouse", house);
@@ -347,6 +352,7 @@ public class MainScene
         var tree = Obj("tree", body).AddComponent<SpriteRenderer>();
         Obj("fruit", body).AddComponent<SpriteRenderer>();
         Obj("sleeping", root.transform);
+        root.AddComponent<AudioSource>().clip = new AudioClip("tuoicay");
         var cay = root.AddComponent<CaylaunamControll>();
         cay.loaiCay = loai;
         cay.idSp = idSp;
@@ -610,7 +616,7 @@ public class MainScene
         var reward1 = Label(group.transform, "reward1").gameObject;
         Obj("icon", reward1.transform).AddComponent<Image>();
         var reward2 = Label(group.transform, "reward2").gameObject;
-        Obj("icon", reward2.transform).AddComponent<Image>();
+        Obj("icon", reward2.transform).AddComponent<Image>().sprite = gameController.iconGem;
         DataLoader.Set(level, "iconReward1", reward1);
         DataLoader.Set(level, "iconReward2", reward2);
         DataLoader.Set(level, "iconGold", gameController.iconGold);

@@ -107,9 +107,12 @@ public class LaunchTests
         EngineHost.Frame();
         EngineHost.SetKey(KeyCode.Escape, false);
         Assert.True(farm.Scene.dialogs[5].activeInHierarchy);
+        var fade = EngineHost.SceneObjects.Single(o => o.name == "mandem");
+        Assert.False(fade.activeInHierarchy);
         var log = new StringWriter();
         Console.SetOut(log);
         farm.Click(farm.Scene.btnExit);
+        Assert.True(fade.activeInHierarchy);
         farm.Run(0.4f);
         Assert.Contains(EngineHost.SceneObjects, o => o.GetComponent<Thanks>() != null);
         Assert.DoesNotContain(EngineHost.SceneObjects, o => o.GetComponent<GameController>() != null);

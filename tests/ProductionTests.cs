@@ -66,6 +66,7 @@ public class ProductionTests
         farm.Drag(Farm.Tool(), PlotAt(1), PlotAt(2));
         Assert.Equal("498", farm.Scene.txtGold.text);
         Assert.Equal(new[] { "phattrien", "phattrien", "null", "null" }, Plots());
+        Assert.Equal(new[] { "tuoicay" }, Plot(2).GetComponent<AudioSource>().played);
         farm.Tap(Plot(1).gameObject);
         Assert.Equal("Wheat", TimerName());
         Assert.Equal("20", TimerTime());
@@ -95,6 +96,7 @@ public class ProductionTests
         farm.Tap(BoxAt(Tree));
         farm.Drag(Farm.Tool(), BoxAt(Tree));
         Assert.Equal("499", farm.Scene.txtGold.text);
+        Assert.Equal(new[] { "tuoicay" }, Tree.GetComponent<AudioSource>().played);
 
         farm.Tap(BoxAt(Tree));
         Assert.Equal("Lemon", TimerName());
@@ -332,6 +334,11 @@ public class ProductionTests
 
         farm.Relaunch();
         Assert.False(Music().isPlaying);
+        farm.Run(1);
+        farm.Tap(BoxAt(Tree));
+        farm.Drag(Farm.Tool(), BoxAt(Tree));
+        Assert.Equal("499", farm.Scene.txtGold.text);
+        Assert.Empty(Tree.GetComponent<AudioSource>().played);
         farm.Click(farm.Scene.btnSetting);
         Assert.Empty(Sounds().played);
         Assert.False(farm.Scene.dialogs[0].transform.GetChild(0).GetComponent<Animator>().GetBool("onmusic"));

@@ -360,6 +360,7 @@ public class TradeTests
         var data = DataLoader.Asset<DataLevel>("DataLevel").data[2];
         Assert.Equal(gold + 30 + data.gold, PlayerPrefsController.getGold());
         Assert.Equal(gem + data.gem, PlayerPrefsController.getGem());
+        Assert.Equal(farm.Scene.gameController.iconGem, dialog.transform.GetChild(2).GetChild(1).GetChild(0).GetComponent<Image>().sprite);
         for (int i = 0; i < 8; i++) Assert.Equal(i < data.icons.Length, dialog.transform.GetChild(3 + i).gameObject.activeInHierarchy);
 
         // closed, and the rewards are not granted again

@@ -41,7 +41,10 @@ public class WalkTests
     [Fact]
     public void ATapWalksThePlayerAroundBuildingsAndTheNpcsWanderInTheirZones()
     {
-        using var farm = Farm.AfterTutorial();
+        // A farm left during its tutorial and started again.
+        using var farm = new Farm().Launch();
+        farm.Run(2);
+        farm.Relaunch();
         var gm = farm.Scene.gameManager;
         var npcStart = farm.Scene.npcs.Take(4).Select(n => n.transform.position).ToArray();
         Assert.Equal(new Vector2(50, 48), PlayerCell(farm));
