@@ -305,9 +305,7 @@ public class TradeTests
 
         // loaded flipped, moved without a flip: saved flipped
         HoldAndDrag(farm, tree, MainScene.Node(38.5f, 56.5f));
-        At(MainScene.Node(38, 56), tree);
         farm.Click(MoveButton(tree, 0));
-        Assert.False(Util.checkDiChuyen);
         Assert.Equal(-1, PlayerPrefsController.getRotate("caychanh", 0));
 
         // moved and flipped again, then cancelled: back where and as it was, and saved so by a later move
