@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
             }
 
         }
-        if (PlayerPrefsController.getHuongdan() == false)
+        if (PlayerPrefsController.getHuongdan() == false || !Util.checkFirtApp)
         {
             npcMoving();
         }

@@ -72,10 +72,8 @@ public class MainScene
         npcs = new GameObject[5];
         Vector3[] npcCells = { Node(48, 43), Node(43, 47), Node(53, 56), Node(57, 48), Node(44, 38) };
         for (int i = 0; i < npcs.Length; i++) npcs[i] = Npc("npc" + i, npcCells[i], i);
-        // GameController first: its Start ends a tutorial left on an earlier start before
-        // GameManager's Start reads the flag to set the NPCs going.
-        gameController = GameControllerObject();
         gameManager = GameManagerObject();
+        gameController = GameControllerObject();
         sound = SoundObject();
         QuestObjects();
         orderHouse = OrderHouse();

@@ -42,7 +42,7 @@ public class LanguageCameraTests
     }
 
     /// <summary>
-    /// The launch views the player; a drag locks the touch camera until release; opening a factory
+    /// The launch views the player on its saved cell; a drag locks the touch camera until release; opening a factory
     /// moves the view over 0.5 s to 1.2 above it and eases the zoom to cameraZoom, landing on it
     /// even after a long frame; camView moves the view the same way.
     /// </summary>
@@ -50,10 +50,14 @@ public class LanguageCameraTests
     public void TheCameraViewsWhatIsOpenedAndLocksWhileDragging()
     {
         using var farm = Farm.AfterTutorial();
+        farm.Run(1);
+        farm.Tap(MainScene.Node(52, 50));
+        farm.Run(3);
+        farm.Relaunch();
         var scene = farm.Scene;
         var cam = scene.camera;
         farm.Run(0.5f);
-        AssertAt(scene.player.transform.position + new Vector3(0, 1.2f, -10), cam.transform.position);
+        AssertAt(MainScene.Node(52, 50) + new Vector3(0, 1.2f, -10), cam.transform.position);
 
         EngineHost.PointerDown(Farm.Screen(Farm.Building("caychanh").transform.position + new Vector3(0, 0.5f, 0)));
         farm.Run(1.3f);
