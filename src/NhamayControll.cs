@@ -48,6 +48,8 @@ public class NhamayControll : MonoBehaviour {
     public int timeDachay;
     private bool checkThuhoach;
     private GameObject objInstance;
+    // The running countdown, the only coroutine that starting a product stops.
+    private IEnumerator chay;
 
     // Start is called before the first frame update
     void Start() {
@@ -411,8 +413,8 @@ public class NhamayControll : MonoBehaviour {
         } else {
             timeClock = dataNongSan.data[idMakeing].timept - timeDachay;
         }
-        StopAllCoroutines();
-        StartCoroutine(chayPtSP(idMakeing));
+        if (chay != null) StopCoroutine(chay);
+        StartCoroutine(chay = chayPtSP(idMakeing));
     }
 
     /// <summary>
@@ -448,7 +450,7 @@ public class NhamayControll : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         if (timeClock > 0) {
             timeClock--;
-            StartCoroutine(chayPtSP(id));
+            StartCoroutine(chay = chayPtSP(id));
         }
     }
 
@@ -584,12 +586,14 @@ public class NhamayControll : MonoBehaviour {
         checkVacham = false;
     }
     /// <summary>
-    /// Hands out finished goods one every 0.3 seconds, from the last to the first. After the last
-    /// item the list is cleared and saved.
+    /// Hands out finished goods one every 0.3 seconds, from the last to the first, each taken off
+    /// the list as it is handed out. Goods finished meanwhile stay on the list, which is saved after
+    /// the last item.
     /// </summary>
     private IEnumerator delaySinhVP(int count) {
         count--;
-        if (count >= 0) {
+        // A second hand-out started meanwhile may have taken the goods past the end already.
+        if (count >= 0 && count < listHoanthanh.Count) {
             Vector2 viTri = transform.position;
             viTri.y += 0.5f;
             SoundController.instance.playSoundThuhoach();
@@ -598,8 +602,8 @@ public class NhamayControll : MonoBehaviour {
             GameController.instance.showObjText(transform.position, Util.checkLanguage() ? "+ 1 " + GameController.instance.dataNongSan.data[listHoanthanh[count]].nameV : "+ 1 " + GameController.instance.dataNongSan.data[listHoanthanh[count]].nameE, false);
             PlayerPrefsController.addKho(listHoanthanh[count], 1);
             PlayerPrefsController.addExp(1);
+            listHoanthanh.RemoveAt(count);
         }else {
-            listHoanthanh = new List<int>();
             PlayerPrefsController.saveList(Util.listhoanthanh, tag, idNhamay, listHoanthanh);
         }
         

@@ -190,13 +190,56 @@ public class ProductionTests
 
         farm.Tap(BoxAt(Mill) + new Vector3(0, -3, 0));
         Assert.False(MillPanel.gameObject.activeInHierarchy);
-        var good = Mill.transform.GetChild(Mill.transform.childCount - 1).GetChild(0).GetChild(0).GetChild(0).gameObject;
-        farm.Tap(good);
+        // The first of the goods waiting in the bubble over the mill.
+        GameObject Good() => Mill.transform.GetChild(Mill.transform.childCount - 1).GetChild(0).GetChild(0).GetChild(0).gameObject;
+        farm.Tap(Good());
         Assert.Equal(1, Kho(Flour));
         farm.Run(0.7f);
         Assert.Equal(2, Kho(Flour));
         Assert.Equal(4 + 2, PlayerPrefsController.getExp());
         Assert.Empty(PlayerPrefsController.getList(Util.listhoanthanh, "coixaygio", 0));
+
+        // Goods finished as the next product starts, while others are handed out, join the
+        // bubble, and a tap on it then hands out each good once.
+        var gem = MakeSlot(0).GetChild(3).GetComponent<Button>();
+        farm.Tap(BoxAt(Mill));
+        farm.Drag(flourItem, BoxAt(Mill));
+        farm.Drag(flourItem, BoxAt(Mill));
+        farm.Click(gem);
+        farm.Click(gem);
+        PlayerPrefsController.addKho(Wheat, 4);
+        farm.Drag(flourItem, BoxAt(Mill));
+        farm.Drag(flourItem, BoxAt(Mill));
+        farm.Tap(BoxAt(Mill) + new Vector3(0, -3, 0));
+        farm.Tap(Good());
+        farm.Tap(BoxAt(Mill));
+        farm.Click(gem);
+        farm.Tap(BoxAt(Mill) + new Vector3(0, -3, 0));
+        farm.Tap(Good());
+        farm.Run(1);
+        Assert.Equal(2 + 3, Kho(Flour));
+        Assert.Empty(PlayerPrefsController.getList(Util.listhoanthanh, "coixaygio", 0));
+        Assert.Equal(new[] { Flour }, PlayerPrefsController.getList(Util.listmake, "coixaygio", 0));
+
+        // A full storehouse refuses the goods with a message, put up again on a later tap though
+        // the next product started in between.
+        farm.Tap(BoxAt(Mill));
+        PlayerPrefsController.addKho(Wheat, 2);
+        farm.Drag(flourItem, BoxAt(Mill));
+        PlayerPrefsController.addGem(2);
+        farm.Click(gem);
+        PlayerPrefsController.addKho(Wheat, 2);
+        farm.Drag(flourItem, BoxAt(Mill));
+        farm.Tap(BoxAt(Mill) + new Vector3(0, -3, 0));
+        PlayerPrefsController.setKho(Util.khosanpham, farm.Scene.gameController.getSlKho(Util.khosanpham));
+        while (Mill.GetComponent<NhamayControll>().timeClock > 1) farm.Run(0.5f);
+        farm.Tap(Good());
+        Assert.Contains("Product warehouse is full", TradeTests.Messages());
+        farm.Run(2.1f);
+        Assert.Equal(new[] { Flour, Flour }, PlayerPrefsController.getList(Util.listhoanthanh, "coixaygio", 0));
+        Assert.Empty(TradeTests.Messages());
+        farm.Tap(Good());
+        Assert.Contains("Product warehouse is full", TradeTests.Messages());
     }
 
     [Fact]

@@ -9,7 +9,7 @@ public class TradeTests
     // ---------------------------------------------------------------- helpers
 
     /// <summary>The messages the game put up (cvText pop-ups) that are still shown.</summary>
-    static string[] Messages()
+    public static string[] Messages()
     {
         return EngineHost.SceneObjects.Where(o => o.name.StartsWith("cvText") && o.transform.parent == null)
             .Select(o => o.transform.GetChild(0).GetChild(0).GetComponent<Text>().text).ToArray();

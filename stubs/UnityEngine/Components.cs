@@ -45,6 +45,8 @@ namespace UnityEngine
             if (routine != null) routine.done = true;
         }
 
+        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, routine);
+
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
     }
 

@@ -308,9 +308,10 @@ namespace UnityEngine
             c.resumeTime = yielded is WaitForSeconds wait ? now + wait.seconds : 0;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
+        /// <summary>Stops the owner's coroutines, or only the one run from routine when it is given.</summary>
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine = null)
         {
-            foreach (var c in coroutines) if (ReferenceEquals(c.owner, owner)) c.done = true;
+            foreach (var c in coroutines) if (ReferenceEquals(c.owner, owner) && (routine == null || c.routine == routine)) c.done = true;
         }
 
         // ---------------------------------------------------------------- destroy and scene loads
