@@ -156,14 +156,14 @@ public class GameManager : MonoBehaviour
     public void playerMove(Node nodeStart, Node nodeEnd)
     {
         {
-            // Both the last standing cell and the current cell are freed first, so the player's
-            // own cell never counts as occupied.
-            RemoveArray(posStand);
-            RemoveArray(nhanvat.transform.position);
             // A tap on a cell marked occupied is ignored. The previous path and index are left
-            // untouched.
+            // untouched, and so is the cell the player stands on.
             if (myArray[nodeEnd.m_NodeX_InGrid, nodeEnd.m_NodeZ_InGrid] != 1)
             {
+                // Both the last standing cell and the current cell are freed before the path is
+                // found, so the player's own cell does not block it.
+                RemoveArray(posStand);
+                RemoveArray(nhanvat.transform.position);
                 listPath = FindPath(nodeStart, nodeEnd).m_path;
                 index = 0;
                 checkmove = true;

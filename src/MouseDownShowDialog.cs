@@ -22,11 +22,12 @@ public class MouseDownShowDialog : MonoBehaviour
     }
     public void OnMouseUp()
     {
+        // Any release clears the press flag after a delay, a tap or not.
+        GameController.instance.delayMouseDown();
         // Counts as a tap only if it moved under 0.2 world units within 0.2 seconds, was not over
         // the UI, and no drag is active.
         if (!EventSystem.current.IsPointerOverGameObject() && Vector3.Distance(vitricu, Camera.main.ScreenToWorldPoint(Input.mousePosition)) < 0.2f && Time.time - mouseTime < 0.2f && !Util.checkDiChuyen)
         {
-            GameController.instance.delayMouseDown();
             if (!PlayerPrefsController.getHuongdan())
             {
                 dialog.SetActive(true);

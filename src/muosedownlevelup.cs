@@ -13,11 +13,11 @@ public class muosedownlevelup : MonoBehaviour {
     }
 
     public void OnMouseUp() {
+        GameController.instance.delayMouseDown();
         // A tap counts only if the pointer moved under 0.2 world units and was held under 0.2
         // seconds, with no panel, drag or placement in progress and not over UI.
         if(!Util.showPanel && !Util.checkInstance && !Util.checkDiChuyen && !EventSystem.current.IsPointerOverGameObject()  && 
             Vector3.Distance(vitricu, Camera.main.ScreenToWorldPoint(Input.mousePosition))< 0.2f && (Time.time-mouseTime)< 0.2f) {
-            GameController.instance.delayMouseDown();
             // Each qualifying tap raises the level by one and grants 1000 gold and 20 gems.
             GameController.instance.setLevelUp(PlayerPrefsController.getLevel() + 1);
             PlayerPrefsController.addGold(1000);

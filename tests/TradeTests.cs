@@ -421,6 +421,16 @@ public class TradeTests
         Assert.Equal(gem + 20 + data.gem, PlayerPrefsController.getGem());
         Assert.Equal("2", farm.Scene.txtLevel.text);
         Assert.True(farm.Scene.dialogs[8].activeInHierarchy);
+
+        // A press held past a tap adds no level, and taps on the map walk the player again after it.
+        farm.Click(Children(farm.Scene.dialogs[8].transform).Last().GetComponent<Button>());
+        farm.Run(1);
+        EngineHost.PointerDown(Farm.Screen(farm.Scene.levelUpShortcut.transform.position));
+        farm.Run(0.5f);
+        EngineHost.PointerUp();
+        farm.Run(1.1f);
+        Assert.Equal(2, PlayerPrefsController.getLevel());
+        Assert.False(Util.mouseDown);
     }
 
     // ---------------------------------------------------------------- issue 3, the data
