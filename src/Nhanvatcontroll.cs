@@ -51,9 +51,8 @@ public class Nhanvatcontroll : MonoBehaviour {
             y = Random.Range(0, 5);
         }
 
-        // Places the character using its own world position as node coordinates, not the drawn x,
-        // y.
-        nhanvat.transform.position = transform.TransformPoint(NodeToCenterLocalPos(transform.position.x, transform.position.y, transform.position.z));
+        // Places the character on the centre of the drawn cell.
+        nhanvat.transform.position = transform.TransformPoint(NodeToCenterLocalPos(x, y, 0));
 
         Debug.Log("nhanvat = " + transform.TransformPoint(NodeToCenterLocalPos(x, y, 0)));
     }
@@ -68,9 +67,8 @@ public class Nhanvatcontroll : MonoBehaviour {
             switch (dem)
             {
                 case 0:
-                    // Neighbour lookups are unchecked, so a cell on the array edge throws
-                    // IndexOutOfRangeException when the step would leave the grid.
-                    if(myArray[x+1,y] == 0)
+                    // A step that would leave the grid is not taken.
+                    if(x + 1 < sizeX && myArray[x+1,y] == 0)
                     {
                         x = x + 1;
                         checkvitri = false;
@@ -83,7 +81,7 @@ public class Nhanvatcontroll : MonoBehaviour {
                     }
                     break;
                 case 1:
-                    if (myArray[x - 1, y] == 0)
+                    if (x > 0 && myArray[x - 1, y] == 0)
                     {
                         x = x - 1;
                         checkvitri = false;
@@ -94,7 +92,7 @@ public class Nhanvatcontroll : MonoBehaviour {
                     }
                     break;
                 case 2:
-                    if (myArray[x, y + 1] == 0)
+                    if (y + 1 < sizeZ && myArray[x, y + 1] == 0)
                     {
                         y = y + 1;
                         checkvitri = false;
@@ -105,7 +103,7 @@ public class Nhanvatcontroll : MonoBehaviour {
                     }
                     break;
                 case 3:
-                    if (myArray[x, y - 1] == 0)
+                    if (y > 0 && myArray[x, y - 1] == 0)
                     {
                         y = y - 1;
                         checkvitri = false;

@@ -101,7 +101,7 @@ public class Nhanvatdichuyen : MonoBehaviour {
                     }
                     break;
                 case 1:
-                    if (myArray[x - 1, y] == 0)
+                    if (x > 0 && myArray[x - 1, y] == 0)
                     {
                         x = x - 1;
                         checkvitri = false;
@@ -123,7 +123,7 @@ public class Nhanvatdichuyen : MonoBehaviour {
                     }
                     break;
                 case 3:
-                    if (myArray[x, y - 1] == 0)
+                    if (y > 0 && myArray[x, y - 1] == 0)
                     {
                         y = y - 1;
                         checkvitri = false;
@@ -146,7 +146,7 @@ public class Nhanvatdichuyen : MonoBehaviour {
             }
             nhanvat.transform.position = Vector3.MoveTowards(nhanvat.transform.position,
                 GameManager.instance.transform.TransformPoint(GameManager.instance.NodeToCenterLocalPos(x, y, 0)),
-                0.2f * Time.deltaTime);
+                speed * Time.deltaTime);
         }
     }
 

@@ -35,6 +35,7 @@ public class PathfindingMaps : MonoBehaviour
         gridData.SetWalkable_all(b_walkable);
         Vector3 Posotion = Maps.transform.position;
         Posotion.z = -10;
+        Maps.transform.position = Posotion;
     }
     void ActionMap(){
         Maps.SetActive(true);

@@ -89,10 +89,12 @@ public class HelperTests
     {
         using var farm = new Farm().Launch();
         var maps = new GameObject("pathfinding").AddComponent<PathfindingMaps>();
-        DataLoader.Set(maps, "Maps", new GameObject("maps"));
+        var map = new GameObject("maps");
+        DataLoader.Set(maps, "Maps", map);
         maps.InitStart();
         Assert.False(maps.astar.FindPath(new Node(0, 0), new Node(5, 3)).is_reach);
         maps.UnlockMap();
+        Assert.Equal(-10, map.transform.position.z);
         var path = maps.astar.FindPath(new Node(0, 0), new Node(5, 3));
         Assert.True(path.is_reach);
         Assert.Equal(6, path.m_path.Count);
@@ -114,13 +116,18 @@ public class HelperTests
         Assert.Contains("listPath.m_path[3]=", log.ToString());
     }
 
-    /// <summary>Cells (1..5, 2) are the only free ones in 0..6 x 0..6, so a wanderer keeps to that row.</summary>
+    /// <summary>
+    /// Cells (0..4, 0..1) but (0, 0) are the only free ones in 0..6 x 0..6, so a wanderer keeps to
+    /// them, along the grid's lower edges.
+    /// </summary>
     static void Corridor(GameManager gm)
     {
         for (int x = 0; x <= 6; x++)
             for (int z = 0; z <= 6; z++)
-                if (z != 2 || x == 0 || x == 6) gm.SetArray(MainScene.Node(x + 0.5f, z + 0.5f));
+                if (!Free(new Vector3(x, z, 0))) gm.SetArray(MainScene.Node(x + 0.5f, z + 0.5f));
     }
+
+    static bool Free(Vector3 cell) => cell.x >= 0 && cell.x <= 4 && cell.y >= 0 && cell.y <= 1 && (cell.x != 0 || cell.y != 0);
 
     /// <summary>The cells whose centre the character stands on, frame by frame.</summary>
     static HashSet<Vector3> CellsVisited(GameManager gm, Transform character, float seconds, Action everyFrame = null)
@@ -155,13 +162,17 @@ public class HelperTests
         var control = walker.AddComponent<Nhanvatcontroll>();
         DataLoader.Set(control, "nhanvat", character);
         control.speed = 1;
-        control.checkvitri = control.checkmove = true;
+        control.checkmove = true;
         walker.SetActive(true);
         EngineHost.Frame();
+        // It starts on the centre of the free cell it drew.
+        var start = gm.FindNodeInMaps(character.transform.position);
+        Assert.True(Free(start), start + " is not free");
+        Assert.True(Vector3.Distance(gm.NodeToCenterLocalPos(start.x, start.y, 0), character.transform.position) < 1e-4f);
         // Each arrival stops it with its next step picked; the caller sends it on.
         var cells = CellsVisited(gm, character.transform, 3, () => control.checkmove = true);
         Assert.True(cells.Count >= 2, "visited " + string.Join(" ", cells));
-        Assert.All(cells, c => Assert.True(c.y == 2 && c.x >= 1 && c.x <= 5, c + " is not free"));
+        Assert.All(cells, c => Assert.True(Free(c), c + " is not free"));
     }
 
     [Fact]
@@ -171,12 +182,12 @@ public class HelperTests
         var gm = farm.Scene.gameManager;
         Corridor(gm);
         var character = Character("wanderer");
-        character.transform.position = gm.NodeToCenterLocalPos(3, 2, 0);
-        character.AddComponent<Nhanvatdichuyen>();
+        character.transform.position = gm.NodeToCenterLocalPos(3, 1, 0);
+        character.AddComponent<Nhanvatdichuyen>().speed = 1;
         EngineHost.Frame();
         var cells = CellsVisited(gm, character.transform, 12);
         Assert.True(cells.Count >= 2, "visited " + string.Join(" ", cells));
-        Assert.All(cells, c => Assert.True(c.y == 2 && c.x >= 1 && c.x <= 5, c + " is not free"));
+        Assert.All(cells, c => Assert.True(Free(c), c + " is not free"));
     }
 
     [Fact]

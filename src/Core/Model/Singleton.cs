@@ -18,6 +18,11 @@ namespace Core.Model
         {
             get
             {
+                // Once the instance is destroyed as the application quits, no new one is made.
+                if (applicationIsQuitting)
+                {
+                    return null;
+                }
                 lock (_lock)
                 {
                     // Unity's == treats a destroyed component as null, so a destroyed instance is
