@@ -167,10 +167,10 @@ public class GotoMouse : MonoBehaviour
             // At the final step the camera is not moved toward the guide.
             if (Util.vitri != 16)
             {
-                // Lerp with speed as t (0.5) closes half the gap each frame; the offset is added
-                // after the lerp, so it sits at y +0.5 and z -70 from the lerped point.
-                Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, transform.position, speed)
-                + new Vector3(0, 0.5f, -70f);
+                // Lerp with speed as t (0.5) closes half the gap each frame toward the guide plus
+                // the offset, so the camera settles at y +0.5 and z -70 from the guide.
+                Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, transform.position
+                + new Vector3(0, 0.5f, -70f), speed);
             }
         }
     }

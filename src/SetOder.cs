@@ -139,7 +139,7 @@ public class SetOder : MonoBehaviour
                 this.transform.GetChild(0).GetChild(2).GetComponent<SpriteRenderer>().sortingOrder = order - 1;
                 this.transform.GetChild(0).GetChild(3).GetComponent<SpriteRenderer>().sortingOrder = order - 1;
                 this.transform.GetChild(0).GetChild(4).GetComponent<SpriteRenderer>().sortingOrder = order + 1;
-                setChungOrder(this.transform.GetChild(0).GetChild(3), order);
+                setChungOrder(this.transform.GetChild(0).GetChild(4), order);
                 break;
             case "nharuou":
                 this.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = order - 2;
@@ -292,10 +292,11 @@ public class SetOder : MonoBehaviour
     #region public methods
     /// <summary>
     /// Runs Start again after a move, so the order and z follow the new height. For the blinking
-    /// decoration this also starts another effect coroutine.
+    /// decoration the running effect is stopped first, so Start's new one is the only one.
     /// </summary>
     public void reloadOrder()
     {
+        StopAllCoroutines();
         Start();
     }
     /// <summary>
@@ -406,10 +407,10 @@ public class SetOder : MonoBehaviour
             case "OdatNhotim":
             case "OdatNhotrang":
 
-                // The direct children come first. Then the first child of each one, the crop on
-                // each slot, is set by hand.
+                // The direct children come first, then the ground's pieces. Then the first child of
+                // each slot, its crop, is set by hand.
                 setChungLayer(this.transform.GetChild(0), nameLayer);
-                this.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = nameLayer;
+                setChungLayer(this.transform.GetChild(0).GetChild(0), nameLayer);
                 this.transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = nameLayer;
                 this.transform.GetChild(0).GetChild(2).GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = nameLayer;
                 this.transform.GetChild(0).GetChild(3).GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = nameLayer;
@@ -429,6 +430,8 @@ public class SetOder : MonoBehaviour
             case "trangtri2":
             case "trangtri3":
             case "trangtri4":
+            case "trangtri5":
+            case "trangtri6":
             case "nhaong":
                 this.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName = nameLayer;
                 this.transform.GetChild(0).GetChild(1).GetComponent<SpriteRenderer>().sortingLayerName = nameLayer;
