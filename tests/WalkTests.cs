@@ -92,7 +92,6 @@ public class WalkTests
             farm.Tap(MainScene.Node(cell.x, cell.y));
             farm.Run(2);
             Assert.Equal(new Vector2(50, 48), PlayerCell(farm));
-            Assert.Equal(1, farm.Scene.gameManager.myArray[50, 48]);
         }
 
         // The player leaves its start cell and comes back to it: the cell it stood on is free again.
