@@ -120,7 +120,7 @@ public class HelperTests
     /// Cells (0..4, 0..1) but (0, 0) are the only free ones in 0..6 x 0..6, so a wanderer keeps to
     /// them, along the grid's lower edges.
     /// </summary>
-    static void Corridor(GameManager gm)
+    static void LowerEdgeCells(GameManager gm)
     {
         for (int x = 0; x <= 6; x++)
             for (int z = 0; z <= 6; z++)
@@ -155,7 +155,7 @@ public class HelperTests
     {
         using var farm = new Farm().Launch();
         var gm = farm.Scene.gameManager;
-        Corridor(gm);
+        LowerEdgeCells(gm);
         var character = Character("wanderer");
         var walker = new GameObject("walker");
         walker.SetActive(false);
@@ -180,7 +180,7 @@ public class HelperTests
     {
         using var farm = new Farm().Launch();
         var gm = farm.Scene.gameManager;
-        Corridor(gm);
+        LowerEdgeCells(gm);
         var character = Character("wanderer");
         character.transform.position = gm.NodeToCenterLocalPos(3, 1, 0);
         character.AddComponent<Nhanvatdichuyen>().speed = 1;
