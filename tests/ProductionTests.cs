@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Crop plots, trees, animals and factories (jobs 4-7), the timer pop-up's gem skip, and the
-/// setting dialog's music and sound toggles (job 18), played on a farm whose tutorial is over.
+/// Crop plots, trees, animals and factories, the timer pop-up's gem skip, and the
+/// setting dialog's music and sound toggles, played on a farm whose tutorial is over.
 /// Times and gem prices come from data/DataNongSan.json: wheat 20 s / 1 gem, lemon 60 s / 2 gems,
 /// egg 40 s / 1 gem (2 wheat of feed), wheat flour 30 s / 2 gems (2 wheat).
 /// </summary>

@@ -21,7 +21,7 @@ public class TradeTests
 
     static bool Ready(Order order) => order.nguyenLieus.All(n => PlayerPrefsController.getVpKho(n.idsanpham) >= n.soluong);
 
-    // ---------------------------------------------------------------- job 8, orders
+    // ---------------------------------------------------------------- orders
 
     [Fact]
     public void AnOrderIsSentAndPaidWhenTheBalloonReturns()
@@ -110,7 +110,7 @@ public class TradeTests
         Assert.True(farm.Scene.dialogOrder.activeInHierarchy);
     }
 
-    // ---------------------------------------------------------------- job 9, shop
+    // ---------------------------------------------------------------- shop
 
     static Transform[] Children(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray();
 
@@ -255,7 +255,7 @@ public class TradeTests
         Assert.True(farm.Scene.dialogs[2].activeInHierarchy);
     }
 
-    // ---------------------------------------------------------------- job 10, moving
+    // ---------------------------------------------------------------- moving
 
     [Fact]
     public void AHeldBuildingIsMovedFlippedAndKeptThere()
@@ -332,7 +332,7 @@ public class TradeTests
         Assert.Equal(1, mill.transform.GetChild(0).GetChild(2).localScale.x);
     }
 
-    // ---------------------------------------------------------------- job 11, levels
+    // ---------------------------------------------------------------- levels
 
     [Fact]
     public void ExpReachingTheTargetRaisesTheLevelAndGrantsItsRewardsOnce()
@@ -369,7 +369,7 @@ public class TradeTests
         Assert.Equal(gem + data.gem, PlayerPrefsController.getGem());
     }
 
-    // ---------------------------------------------------------------- job 16, video reward
+    // ---------------------------------------------------------------- video reward
 
     [Fact]
     public void AVideoRewardIsRolledWatchedAndReceived()
@@ -405,7 +405,7 @@ public class TradeTests
         Assert.False(Util.showPanel);
     }
 
-    // ---------------------------------------------------------------- job 21, level-up shortcut
+    // ---------------------------------------------------------------- level-up shortcut
 
     [Fact]
     public void TheLevelUpShortcutAddsALevelGoldAndGems()
@@ -433,7 +433,7 @@ public class TradeTests
         Assert.False(Util.mouseDown);
     }
 
-    // ---------------------------------------------------------------- issue 3, the data
+    // ---------------------------------------------------------------- the data
 
     [Fact]
     public void TheDataHoldsEveryEntryTheShopAndTheLevelsRead()

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The first-launch tutorial (job 3): the player walks to each NPC, answers, and does what the
+/// The first-launch tutorial: the player walks to each NPC, answers, and does what the
 /// NPC and the guide's hand ask, through the 16 steps of Util.vitri to the daily gift.
 /// </summary>
 public class TutorialTests
