@@ -339,7 +339,7 @@ public class GameController : MonoBehaviour {
         {
             Destroy(objInstan);
         }
-        objInstan = Instantiate(cvObj[2], pos, Quaternion.identity) as GameObject;
+        objInstan = Instantiate(cvObj[2], pos, Quaternion.identity);
         objInstan.GetComponent<DonghoGame>()._Dem(timeclock);
         objInstan.GetComponent<DonghoGame>().idsp = idsp;
         objInstan.GetComponent<DonghoGame>().objClick = obj;
@@ -358,7 +358,7 @@ public class GameController : MonoBehaviour {
         {
             Destroy(objInstan);
         }
-        objInstan = Instantiate(cvObj[id], obj.transform.position, Quaternion.identity) as GameObject;
+        objInstan = Instantiate(cvObj[id], obj.transform.position, Quaternion.identity);
         // While the tutorial runs the pop-up stays until it is dismissed; otherwise it closes
         // after 5 seconds.
         if (!PlayerPrefsController.getHuongdan())
@@ -430,7 +430,7 @@ public class GameController : MonoBehaviour {
          
             pos = getPosCanvasMove(obj);
         }
-        objInstan = Instantiate(cvObj[id], pos, Quaternion.identity) as GameObject;
+        objInstan = Instantiate(cvObj[id], pos, Quaternion.identity);
 
         switch (id)
         {
@@ -529,7 +529,7 @@ public class GameController : MonoBehaviour {
     public void instanObjVaCham(EnumGame.LOAI loai, Vector3 pos)
     {
         destroyObjInstance();
-        objInstan = Instantiate(objFollow, pos, Quaternion.identity) as GameObject;
+        objInstan = Instantiate(objFollow, pos, Quaternion.identity);
         objInstan.GetComponent<ObjFollow>().loai = loai;
         // The z scale of 0 flattens the follower; this only works because it is a 2D sprite.
         objInstan.transform.localScale = new Vector3(Util.getSize(), Util.getSize(), 0);
@@ -538,7 +538,7 @@ public class GameController : MonoBehaviour {
     {
         var pos = (Vector2)itemNhamay.transform.position;
         destroyObjInstance();
-        objInstan = Instantiate(objFollow, pos, Quaternion.identity) as GameObject;
+        objInstan = Instantiate(objFollow, pos, Quaternion.identity);
         objInstan.GetComponent<ObjFollow>().itemnhamay = itemNhamay;
         // The follower carries the factory slot and product ids so the drop target knows what to
         // queue.
@@ -548,15 +548,14 @@ public class GameController : MonoBehaviour {
     public void instanObjThucan(EnumGame.CONVAT convat, Vector3 pos)
     {
         destroyObjInstance();
-        objInstan = Instantiate(objFollow, pos, Quaternion.identity) as GameObject;
+        objInstan = Instantiate(objFollow, pos, Quaternion.identity);
         objInstan.GetComponent<ObjFollow>().convat = convat;
         objInstan.GetComponent<ObjFollow>().checkConvat = true;
         objInstan.transform.localScale = new Vector3(Util.getSize(), Util.getSize(), 0);
     }
     public void _sinhObjThuhoach(Vector2 pos, int idsp, string nameObj)
     {
-        GameObject obj = null;
-        obj = Instantiate(objThuhoach, pos, Quaternion.identity);
+        GameObject obj = Instantiate(objThuhoach, pos, Quaternion.identity);
         // During the tutorial the harvest pop-up is removed after 2.5 seconds; otherwise it is
         // removed after 5 seconds.
         if (PlayerPrefsController.getHuongdan())

@@ -104,7 +104,7 @@ public class NhamayControll : MonoBehaviour {
         if (!PlayerPrefsController.getHuongdan()) {
             SoundController.instance._playSound(0);
             if (!tfItemNhamay.GetChild(id).GetChild(0).gameObject.activeInHierarchy) {
-                GameController.instance.instanceInfoItemNhamay((Vector2)tfItemNhamay.GetChild(id).transform.position, idStartSP + id);
+                GameController.instance.instanceInfoItemNhamay(tfItemNhamay.GetChild(id).transform.position, idStartSP + id);
             } else {
                 int unlock = GameController.instance.dataNongSan.data[idStartSP + id].levelUnlock;
                 GameController.instance.showObjText(tfItemNhamay.GetChild(id).transform.position, Util.checkLanguage() ? "Mở khóa cấp " + unlock : "Unlock level " + unlock, true);
@@ -285,8 +285,7 @@ public class NhamayControll : MonoBehaviour {
     /// most unlocked + 1 items, the active one plus the slots.
     /// </summary>
     public void vachamThemSX(int idsp) {
-        bool ktNguyenlieu = checkNguyenlieu(idsp);
-        if (ktNguyenlieu) {
+        if (checkNguyenlieu(idsp)) {
             if(listMake.Count <= PlayerPrefsController.getUnlockItemMake(tag, idNhamay)) {
                 for (int i = 0; i < dataNongSan.data[idsp].nguyenlieu.Length; i++) {
                     PlayerPrefsController.removeVpKho(dataNongSan.data[idsp].nguyenlieu[i].idsanpham, dataNongSan.data[idsp].nguyenlieu[i].soluong);
@@ -531,7 +530,7 @@ public class NhamayControll : MonoBehaviour {
     /// </summary>
     private float getPercen(long timeLife, long timeDachay) {
       
-        return (float)timeDachay / (float)timeLife;
+        return (float)timeDachay / timeLife;
     }
 
     private string getFormatTime(int time) {

@@ -358,7 +358,7 @@ public class OrderControll : MonoBehaviour
         dialogOrder.SetActive(true);
         checkOrder();
         Util.showPanel = true;
-        GameController.instance.instanceHand(1, dialogOrder.transform.GetChild(0).GetChild(5).GetChild(0).position); ;
+        GameController.instance.instanceHand(1, dialogOrder.transform.GetChild(0).GetChild(5).GetChild(0).position);
     }    
 
     public void huongdannhanhang()

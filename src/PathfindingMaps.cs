@@ -16,14 +16,12 @@ public class PathfindingMaps : MonoBehaviour
 
     public void InitStart()
     {
-        Vector3 Postions = transform.position;
         // UnlockMap also sets b_walkable, so rebuilding after an unlock makes every cell walkable.
         gridData = new PathGrid(spanX, spanZ, b_walkable);
         gridData.CalculateLinks(0);
         astar = new Astar(gridData);
     }
     public void InitData(){
-        Vector3 Postions = transform.position;
         gridData = new PathGrid(spanX, spanZ, b_walkable);
         gridData.CalculateLinks(0);
         astar = new Astar(gridData);

@@ -123,8 +123,7 @@ public class ShopControll : MonoBehaviour
 
     private void loadItemShop(Transform scrollshow, int idstart, int idend)
     {
-        GameObject[] goArray = null;
-        goArray = new GameObject[scrollshow.transform.GetChild(0).GetChild(0).childCount];
+        GameObject[] goArray = new GameObject[scrollshow.transform.GetChild(0).GetChild(0).childCount];
         for (int i = 0; i < scrollshow.transform.GetChild(0).GetChild(0).childCount; i++)
         {
             goArray[i] = scrollshow.GetChild(0).GetChild(0).GetChild(i).gameObject;

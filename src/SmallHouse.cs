@@ -60,7 +60,7 @@ public class SmallHouse : MonoBehaviour {
             }
             else
             {
-                this.gameObject.transform.position = (Vector3)PlayerPrefsController.getVitri(tag, idcongtrinh);
+                this.gameObject.transform.position = PlayerPrefsController.getVitri(tag, idcongtrinh);
             }
             // The saved rotation is multiplied into the x scale, so a saved negative value loads
             // the building mirrored.

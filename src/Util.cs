@@ -40,8 +40,7 @@ public class Util : MonoBehaviour
         int Hours = dt.Hour;
         int Minute = dt.Minute;
         int Second = dt.Second;
-        int rs = thang * 30 * 24 * 60 * 60 + ngay * 24 * 60 * 60 + Hours * 60 * 60 + Minute * 60 + Second;
-        return rs;
+        return thang * 30 * 24 * 60 * 60 + ngay * 24 * 60 * 60 + Hours * 60 * 60 + Minute * 60 + Second;
     }
     public static void showQc()
     {
@@ -75,8 +74,7 @@ public class Util : MonoBehaviour
         vitri = 0;
     public static Vector2 centerCamera()
     {
-        Vector3 a = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width / 2, Screen.height / 2));
-        return a;
+        return Camera.main.ScreenToWorldPoint(new Vector2(Screen.width / 2, Screen.height / 2));
     }
     public static bool checTagNhamay(string objtag)
     {
@@ -145,7 +143,7 @@ public class Util : MonoBehaviour
     /// </summary>
     public static float getSize()
     {
-        float size = Camera.main.GetComponent<Camera>().orthographicSize;
+        float size = Camera.main.orthographicSize;
         float result = 1;
         if (size >= 3 && size < 3.5)
         {
