@@ -920,11 +920,11 @@ public class GameController : MonoBehaviour {
     public void setLevelUp(int lv)
     {
         int kinhnghiem = 0;
-        // Levels of 50 and above use the level-50 target. The missing experience is added, then
+        // Levels from Util.maxLevel up use its target. The missing experience is added, then
         // the current experience is reset to 0.
-        if (lv >= 50)
+        if (lv >= Util.maxLevel)
         {
-             kinhnghiem = targetExp[50] - PlayerPrefsController.getExp();
+             kinhnghiem = targetExp[Util.maxLevel] - PlayerPrefsController.getExp();
         }
         else
         {

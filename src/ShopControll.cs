@@ -17,7 +17,7 @@ public class ShopControll : MonoBehaviour
     ScrollRect scrollRect;
     /// <summary>
     /// Data indices from this value upward get no build counter and no count-based lock in
-    /// loadItemShop; it matches the first index loaded into the fourth tab.
+    /// loadItemShop; it is also the first index loaded into the fourth tab.
     /// </summary>
     int idstartTrangtri = 23;
 
@@ -33,7 +33,7 @@ public class ShopControll : MonoBehaviour
         loadItemShop(scrollTab[0].transform, 0, 9);
         loadItemShop(scrollTab[1].transform, 10, 17);
         loadItemShop(scrollTab[2].transform, 18, 22);
-        loadItemShop(scrollTab[3].transform, 23, 28);
+        loadItemShop(scrollTab[3].transform, idstartTrangtri, 28);
     }
 
     /// <summary>
