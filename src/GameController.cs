@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class GameController : MonoBehaviour {
     public static GameController instance;
 
-    [Header("========Prefats==========")]
+    [Header("========Prefabs==========")]
     [SerializeField]
     private GameObject objFollow;
     [SerializeField]

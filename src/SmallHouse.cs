@@ -102,7 +102,7 @@ public class SmallHouse : MonoBehaviour {
         // can show red before the first drag.
         if (checkInstance)
         {
-            _addRigitboby();
+            _addRigidbody();
             posInstance = this.transform.position;
             idcongtrinh = PlayerPrefsController.getBuilding(tag);
             checkMove = true;
@@ -152,7 +152,7 @@ public class SmallHouse : MonoBehaviour {
         {
             GameManager.instance.LockCam();
             tatBoxClick(true);
-            _addRigitboby();
+            _addRigidbody();
             Vector3 posOld = this.gameObject.transform.position;
             Vector3 posMouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3 posnew = GameManager.instance.posNew(posMouse);
@@ -265,7 +265,7 @@ public class SmallHouse : MonoBehaviour {
             tatboxOdat(false);
         }
         GameManager.instance.UnlockCam();
-        _DestroyRigitbody();
+        _DestroyRigidbody();
     }
     public void tatboxOdat(bool check)
     {
@@ -518,7 +518,7 @@ public class SmallHouse : MonoBehaviour {
     /// Unity raises 2D trigger events only when a Rigidbody2D is involved. Zero gravity and frozen
     /// position keep physics from moving the building.
     /// </summary>
-    public void _addRigitboby()
+    public void _addRigidbody()
     {
         if (this.GetComponent<Rigidbody2D>() == null)
         {
@@ -532,7 +532,7 @@ public class SmallHouse : MonoBehaviour {
             this.gameObject.GetComponent<Rigidbody2D>().freezeRotation = true;
         }
     }
-    public void _DestroyRigitbody()
+    public void _DestroyRigidbody()
     {
         if (this.GetComponent<Rigidbody2D>() != null)
         {
