@@ -64,7 +64,7 @@ public class DailyTaskControll : MonoBehaviour
             PlayerPrefsController.setPts(0);
             for (int i = 0; i < 5; i++)
             {
-                PlayerPrefsController.setRecevied(i, 0);
+                PlayerPrefsController.setReceived(i, 0);
             }
             if (PlayerPrefsController.checkDayDaNhan(PlayerPrefsController.getDayNextThuongngay()))
             {
@@ -117,8 +117,8 @@ public class DailyTaskControll : MonoBehaviour
         txtPts.text = pts + "";
         for (int i = 0; i < boxes.Length; i++)
         {
-            boxes[i].transform.GetChild(1).gameObject.SetActive(pts >= (i + 1) * 20 && !PlayerPrefsController.getRecevied(i));
-            boxes[i].transform.GetChild(2).gameObject.SetActive(PlayerPrefsController.getRecevied(i));
+            boxes[i].transform.GetChild(1).gameObject.SetActive(pts >= (i + 1) * 20 && !PlayerPrefsController.getReceived(i));
+            boxes[i].transform.GetChild(2).gameObject.SetActive(PlayerPrefsController.getReceived(i));
         }
     }
 
@@ -127,7 +127,7 @@ public class DailyTaskControll : MonoBehaviour
     /// </summary>
     public void btnBoxClick(int id)
     {
-        if (PlayerPrefsController.getRecevied(id))
+        if (PlayerPrefsController.getReceived(id))
         {
             GameController.instance.showObjText(Util.centerCamera(), Util.checkLanguage() ? "Đã nhận phần thưởng này" : "Already received", true);
         }
@@ -137,7 +137,7 @@ public class DailyTaskControll : MonoBehaviour
         }
         else
         {
-            PlayerPrefsController.setRecevied(id, 1);
+            PlayerPrefsController.setReceived(id, 1);
             if (goldBox[id] > 0)
             {
                 PlayerPrefsController.addGold(goldBox[id]);

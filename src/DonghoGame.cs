@@ -89,13 +89,13 @@ public class DonghoGame : MonoBehaviour
     /// </summary>
     private string getFormatTime(int time)
     {
-        string formaTime = string.Empty;
+        string formatTime = string.Empty;
         int hours = Mathf.RoundToInt(time / 3600);
         int minutes = Mathf.RoundToInt(time % 3600 / 60);
         int seconds = Mathf.RoundToInt(time % 3600 % 60);
         if (hours > 0)
         {
-            formaTime = hours + ":" + minutes + ":" + seconds;
+            formatTime = hours + ":" + minutes + ":" + seconds;
         }
         else
         {
@@ -103,22 +103,22 @@ public class DonghoGame : MonoBehaviour
             {
                 if (seconds > 0)
                 {
-                    formaTime = minutes + ":" + seconds;
+                    formatTime = minutes + ":" + seconds;
                     if (seconds < 10)
                     {
-                        formaTime = minutes + ":0" + seconds;
+                        formatTime = minutes + ":0" + seconds;
                     }
                 }
                 else
                 {
-                    formaTime = minutes + ":00";
+                    formatTime = minutes + ":00";
                 }
             }
             else
             {
-                formaTime = seconds + "";
+                formatTime = seconds + "";
             }
         }
-        return formaTime;
+        return formatTime;
     }
 }

@@ -114,7 +114,7 @@ public class GameController : MonoBehaviour {
     private void Awake()
     {
         instance = this;
-        Util.checkFirtApp = PlayerPrefsController.getFirtApp();
+        Util.checkFirstApp = PlayerPrefsController.getFirstApp();
        
         // Levels from 15 up are filled in at start-up, each 350 above the one before plus the
         // current saved level. So the curve depends on the level at launch: at level 4, if
@@ -136,8 +136,8 @@ public class GameController : MonoBehaviour {
         SoundController.instance._playMusicBgr(1);
         // The first-launch branch seeds the whole starting farm: currency, both storehouses and
         // four buildings at their scene anchor positions. Every call adds to or sets saved values,
-        // so it must run only once, which the setFirtApp(1) call guards.
-        if (PlayerPrefsController.getFirtApp())
+        // so it must run only once, which the setFirstApp(1) call guards.
+        if (PlayerPrefsController.getFirstApp())
         {
             if (PlayerPrefsController.getHuongdan())
             {
@@ -147,7 +147,7 @@ public class GameController : MonoBehaviour {
             }
 
 
-            PlayerPrefsController.setFirtApp(1);
+            PlayerPrefsController.setFirstApp(1);
             PlayerPrefsController.setNhiemvu(0);
             PlayerPrefsController.setLevel(1);
             PlayerPrefsController.addGold(500);
@@ -416,7 +416,7 @@ public class GameController : MonoBehaviour {
         // getPosCanvasMove.
         if (id == 1)
         {
-            if (Util.checTagConvat(obj.tag))
+            if (Util.checkTagConvat(obj.tag))
             {
                 pos.y -= 0.7f;
             }
@@ -691,7 +691,7 @@ public class GameController : MonoBehaviour {
                 var pos = PlayerPrefsController.getVitri(tag, j);
                 GameObject g = Instantiate(dataShop.data[i].obj, pos, Quaternion.identity, tfInstanceAllObj);
                 g.GetComponent<SmallHouse>().idcongtrinh = j;
-                if (Util.checTagNhamay(g.tag))
+                if (Util.checkTagNhamay(g.tag))
                 {
                     g.GetComponent<NhamayControll>().idNhamay = j;
                 }
@@ -701,7 +701,7 @@ public class GameController : MonoBehaviour {
                 g.transform.localScale = new Vector3(g.transform.localScale.x * rotate_x, g.transform.localScale.y, g.transform.localScale.z);
               
                
-                if (Util.checTagNhamay(g.tag))
+                if (Util.checkTagNhamay(g.tag))
                 {
                     // The second child gets the parent's flipped scale again. The windmill's
                     // blades, at child 0/2, get the same treatment.
@@ -869,23 +869,23 @@ public class GameController : MonoBehaviour {
     {
         // Daily reward thresholds are 20, 40, 60, 80 and 100 points. The red dot shows if any
         // reached reward is still unclaimed, and it is never cleared here.
-        if (PlayerPrefsController.getPts() >= 20 && !PlayerPrefsController.getRecevied(0))
+        if (PlayerPrefsController.getPts() >= 20 && !PlayerPrefsController.getReceived(0))
         {
             chamdo[1].SetActive(true);
         }
-        if (PlayerPrefsController.getPts() >= 40 && !PlayerPrefsController.getRecevied(1))
+        if (PlayerPrefsController.getPts() >= 40 && !PlayerPrefsController.getReceived(1))
         {
             chamdo[1].SetActive(true);
         }
-        if (PlayerPrefsController.getPts() >= 60 && !PlayerPrefsController.getRecevied(2))
+        if (PlayerPrefsController.getPts() >= 60 && !PlayerPrefsController.getReceived(2))
         {
             chamdo[1].SetActive(true);
         }
-        if (PlayerPrefsController.getPts() >= 80 && !PlayerPrefsController.getRecevied(3))
+        if (PlayerPrefsController.getPts() >= 80 && !PlayerPrefsController.getReceived(3))
         {
             chamdo[1].SetActive(true);
         }
-        if (PlayerPrefsController.getPts() >= 100 && !PlayerPrefsController.getRecevied(4))
+        if (PlayerPrefsController.getPts() >= 100 && !PlayerPrefsController.getReceived(4))
         {
             chamdo[1].SetActive(true);
         }
@@ -958,10 +958,10 @@ public class GameController : MonoBehaviour {
         txtExp.text = PlayerPrefsController.getExp() + "/" + targetExp[PlayerPrefsController.getLevel()];
         txtGold.text = PlayerPrefsController.getGold() + "";
         txtGem.text = PlayerPrefsController.getGem() + "";
-        imgLoad.transform.localScale = new Vector2(getPercen(PlayerPrefsController.getExp(), targetExp[PlayerPrefsController.getLevel()]), 1);
+        imgLoad.transform.localScale = new Vector2(getPercent(PlayerPrefsController.getExp(), targetExp[PlayerPrefsController.getLevel()]), 1);
     }
 
-    public float getPercen(long now, long target)
+    public float getPercent(long now, long target)
     {
         // A zero target divides to infinity or NaN in float math, so the result depends on the
         // target being positive.

@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour
         gridData = new PathGrid(sizeX, sizeZ, true);
         gridData.CalculateLinks(0);
         astar = new Astar(gridData);
-        if (PlayerPrefsController.getFirtApp() == false)
+        if (PlayerPrefsController.getFirstApp() == false)
         {
             if (PlayerPrefsController.checkSavePosnv())
             {
@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
             }
 
         }
-        if (PlayerPrefsController.getHuongdan() == false || !Util.checkFirtApp)
+        if (PlayerPrefsController.getHuongdan() == false || !Util.checkFirstApp)
         {
             npcMoving();
         }
@@ -570,8 +570,8 @@ public class GameManager : MonoBehaviour
         // This takes py with the opposite sign to FindNodeInMaps and floors instead of rounding.
         float nodeZ = (-py - px * W_H_RATE) / (2 * W_H_RATE);
         float nodeX = px + nodeZ;
-        var nodeXInGird = Mathf.FloorToInt(nodeX / size);
-        var nodeZInGird = Mathf.FloorToInt(nodeZ / size);
-        return new Vector2(nodeXInGird, nodeZInGird);
+        var nodeXInGrid = Mathf.FloorToInt(nodeX / size);
+        var nodeZInGrid = Mathf.FloorToInt(nodeZ / size);
+        return new Vector2(nodeXInGrid, nodeZInGrid);
     }
 }

@@ -28,7 +28,7 @@ public class GotoMouse : MonoBehaviour
 
     [SerializeField] GameObject[] objNhanvat;
 
-    private Node notStart;
+    private Node startNode;
     private Path listPath;
 
     void Start()

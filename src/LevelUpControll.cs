@@ -64,12 +64,12 @@ public class LevelUpControll : MonoBehaviour
         iconReward2.SetActive(false);
         // The current level indexes dataLevel.data directly, so level 5 reads data[5]. Every
         // reachable level needs an entry.
-        int _revel = PlayerPrefsController.getLevel();
-        iconvp = dataLevel.data[_revel].iconVP;
-        countvp = dataLevel.data[_revel].countVP;
-        idvp = dataLevel.data[_revel].idVP;
-        gold = dataLevel.data[_revel].gold;
-        gem = dataLevel.data[_revel].gem;
+        int level = PlayerPrefsController.getLevel();
+        iconvp = dataLevel.data[level].iconVP;
+        countvp = dataLevel.data[level].countVP;
+        idvp = dataLevel.data[level].idVP;
+        gold = dataLevel.data[level].gold;
+        gem = dataLevel.data[level].gem;
         // iconReward1 was just hidden, so slot 1 goes to produce when its icon is set. Gold is
         // then neither shown nor granted, because its check needs slot 1 free.
         if (iconvp != null && !iconReward1.activeInHierarchy)
@@ -110,16 +110,16 @@ public class LevelUpControll : MonoBehaviour
             // The gem popup waits 1.5 s, so it appears after the 0.5 s produce or gold popup.
             StartCoroutine(delayInstanceGem(iconGem, gem, Util.checkLanguage() ? "đá quý" : "gem"));
         }
-        if (dataLevel.data[_revel].icons.Length > 0)
+        if (dataLevel.data[level].icons.Length > 0)
         {
             // itemRewards needs at least as many entries as this level has icons, or the index
             // throws.
-            for (int i = 0; i < dataLevel.data[_revel].icons.Length; i++)
+            for (int i = 0; i < dataLevel.data[level].icons.Length; i++)
             {
                 itemRewards[i].SetActive(true);
-                itemRewards[i].GetComponent<Image>().sprite = dataLevel.data[_revel].icons[i];
+                itemRewards[i].GetComponent<Image>().sprite = dataLevel.data[level].icons[i];
                 itemRewards[i].GetComponent<Image>().SetNativeSize();
-                if (dataLevel.data[_revel].checkShop)
+                if (dataLevel.data[level].checkShop)
                 {
                     GameController.instance.showChamDo(0, true);
                 }
@@ -127,7 +127,7 @@ public class LevelUpControll : MonoBehaviour
         }
 
         // With no item icons, the reward group moves up into the empty space.
-        if (dataLevel.data[_revel].icons.Length == 0)
+        if (dataLevel.data[level].icons.Length == 0)
         {
             groupReward.transform.localPosition = new Vector2(0, -35);
         }

@@ -31,7 +31,7 @@ public class NhamayControll : MonoBehaviour {
     private Animator animNhamay;
 
     private Transform itemmake;
-    private int idMakeing;
+    private int idMaking;
     private Image itemmake_icon;
     private Image itemmake_imgLoad;
     private Text itemmake_time;
@@ -239,7 +239,7 @@ public class NhamayControll : MonoBehaviour {
 
         setActiveItemMake(false);
         if (listMake.Count > 0) {
-            idMakeing = listMake[0];
+            idMaking = listMake[0];
             setActiveItemMake(true);
             itemmake_icon.sprite = dataNongSan.data[listMake[0]].icon;
         }
@@ -394,11 +394,11 @@ public class NhamayControll : MonoBehaviour {
     /// Remaining time = timept minus elapsed since the saved start; a start time in the future
     /// gives 0 left.
     /// </summary>
-    private void ptSanpham(int idMakeing) {
-        this.idMakeing = idMakeing;
-        itemmake_icon.sprite = dataNongSan.data[idMakeing].icon;
+    private void ptSanpham(int idMaking) {
+        this.idMaking = idMaking;
+        itemmake_icon.sprite = dataNongSan.data[idMaking].icon;
         itemmake_icon.SetNativeSize();
-        itemmake_time.text = getFormatTime(dataNongSan.data[idMakeing].timept) + "";
+        itemmake_time.text = getFormatTime(dataNongSan.data[idMaking].timept) + "";
         timeStart = PlayerPrefsController.getTimeStartList(tag, idNhamay);
         timeDachay = Util.timeNow() - timeStart;
 
@@ -410,10 +410,10 @@ public class NhamayControll : MonoBehaviour {
         if (timeDachay < 0) {
             timeClock = 0;
         } else {
-            timeClock = dataNongSan.data[idMakeing].timept - timeDachay;
+            timeClock = dataNongSan.data[idMaking].timept - timeDachay;
         }
         if (chay != null) StopCoroutine(chay);
-        StartCoroutine(chay = chayPtSP(idMakeing));
+        StartCoroutine(chay = chayPtSP(idMaking));
     }
 
     /// <summary>
@@ -455,8 +455,8 @@ public class NhamayControll : MonoBehaviour {
 
     public void demthoigian() {
         Image imgSP_Nhamay = itemmake.GetChild(1).GetComponent<Image>();
-        Text txToime_Nhamay = itemmake.GetChild(2).GetComponent<Text>();
-        Text txToime_Gem = itemmake.GetChild(3).GetChild(0).GetComponent<Text>();
+        Text txTime_Nhamay = itemmake.GetChild(2).GetComponent<Text>();
+        Text txTime_Gem = itemmake.GetChild(3).GetChild(0).GetComponent<Text>();
         // Integer division already truncates, so RoundToInt changes nothing. Example: 3725 gives
         // 1:2:5, without padding in the hour form.
         int hours = Mathf.RoundToInt(timeClock / 3600);
@@ -464,38 +464,38 @@ public class NhamayControll : MonoBehaviour {
         int seconds = Mathf.RoundToInt((timeClock % 3600) % 60);
 
         if (hours > 0) {
-            txToime_Nhamay.text = hours + ":" + minutes + ":" + seconds;
+            txTime_Nhamay.text = hours + ":" + minutes + ":" + seconds;
         } else {
             if (minutes > 0) {
                 if (minutes < 10) {
                     if (seconds < 10) {
-                        txToime_Nhamay.text = "0" + minutes + ":0" + seconds;
+                        txTime_Nhamay.text = "0" + minutes + ":0" + seconds;
                     } else {
-                        txToime_Nhamay.text = "0" + minutes + ":" + seconds;
+                        txTime_Nhamay.text = "0" + minutes + ":" + seconds;
                     }
                 } else {
                     if (seconds < 10) {
-                        txToime_Nhamay.text = minutes + ":0" + seconds;
+                        txTime_Nhamay.text = minutes + ":0" + seconds;
                     } else {
-                        txToime_Nhamay.text = minutes + ":" + seconds;
+                        txTime_Nhamay.text = minutes + ":" + seconds;
                     }
                 }
             } else {
                 if (seconds < 10) {
-                    txToime_Nhamay.text = "00:0" + seconds + "";
+                    txTime_Nhamay.text = "00:0" + seconds + "";
                 } else {
-                    txToime_Nhamay.text = "00:" + seconds + "";
+                    txTime_Nhamay.text = "00:" + seconds + "";
                 }
             }
         }
         // getKcpt never returns less than 1, so this branch shows the same minimum.
         if (getKcpt() == 0) {
-            txToime_Gem.text = 1 + "";
+            txTime_Gem.text = 1 + "";
         } else {
-            txToime_Gem.text = getKcpt() + "";
+            txTime_Gem.text = getKcpt() + "";
         }
         
-        imgSP_Nhamay.fillAmount = getPercen(dataNongSan.data[idMakeing].timept, timeClock);
+        imgSP_Nhamay.fillAmount = getPercent(dataNongSan.data[idMaking].timept, timeClock);
     }
 
     /// <summary>
@@ -504,8 +504,8 @@ public class NhamayControll : MonoBehaviour {
     /// 5.
     /// </summary>
     public int getKcpt() {
-        int time = GameController.instance.dataNongSan.data[idMakeing].timept;
-        int gem = GameController.instance.dataNongSan.data[idMakeing].kcpt;
+        int time = GameController.instance.dataNongSan.data[idMaking].timept;
+        int gem = GameController.instance.dataNongSan.data[idMaking].kcpt;
         float kc = 1;
         if (timeClock > time * 0.7f) {
             kc = gem;
@@ -528,33 +528,33 @@ public class NhamayControll : MonoBehaviour {
     /// <summary>
     /// The ratio of remaining to total time, so the fill shrinks as work progresses.
     /// </summary>
-    private float getPercen(long timeLife, long timeDachay) {
+    private float getPercent(long timeLife, long timeDachay) {
       
         return (float)timeDachay / timeLife;
     }
 
     private string getFormatTime(int time) {
-        string formaTime = string.Empty;
+        string formatTime = string.Empty;
         int hours = Mathf.RoundToInt(time / 3600);
         int minutes = Mathf.RoundToInt(time % 3600 / 60);
         int seconds = Mathf.RoundToInt(time % 3600 % 60);
         if (hours > 0) {
-            formaTime = hours + ":" + minutes + ":" + seconds;
+            formatTime = hours + ":" + minutes + ":" + seconds;
         } else {
             if (minutes > 0) {
                 if (seconds > 0) {
-                    formaTime = minutes + ":" + seconds;
+                    formatTime = minutes + ":" + seconds;
                     if (seconds < 10) {
-                        formaTime = minutes + ":0" + seconds;
+                        formatTime = minutes + ":0" + seconds;
                     }
                 } else {
-                    formaTime = minutes + ":00";
+                    formatTime = minutes + ":00";
                 }
             } else {
-                formaTime = seconds + "";
+                formatTime = seconds + "";
             }
         }
-        return formaTime;
+        return formatTime;
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public class OdatControll : MonoBehaviour
         trangthai = PlayerPrefsController.getTrangthaiCay(idcongtrinh, loaiCay, idCay);
         // Until the first wheat is harvested, wheat comes up ready at once: a start time of 0 makes
         // the elapsed time huge. The tutorial begins with that harvest.
-        if (PlayerPrefsController.getFirtTronglua() && loaiCay == EnumGame.LOAICAY.LUA)
+        if (PlayerPrefsController.getFirstTronglua() && loaiCay == EnumGame.LOAICAY.LUA)
         {
             PlayerPrefsController.setTimeStartCay(idcongtrinh, loaiCay, idCay, 0);
             trangthai = "phattrien";
@@ -206,7 +206,7 @@ public class OdatControll : MonoBehaviour
         // The first wheat harvest ends the ready-at-once rule of Start.
         if (loaiCay == EnumGame.LOAICAY.LUA)
         {
-            PlayerPrefsController.setTrongluaFirtApp(1);
+            PlayerPrefsController.setTrongluaFirstApp(1);
         }
         PlayerPrefsController.addKho(idSp, 2);
 

@@ -118,7 +118,7 @@ public class OrderControll : MonoBehaviour
     {
         Debug.Log("=======>checkOrder");
         listOrders = PlayerPrefsController.getListOrder();
-        List<int> numberJunks = new List<int>();
+        List<int> readyOrders = new List<int>();
         for (int i = 0; i < 6; i++)
         {
             arBtnOrder[i].transform.GetChild(0).GetChild(0).GetComponent<Text>().text = listOrders[i].gold + "";
@@ -135,7 +135,7 @@ public class OrderControll : MonoBehaviour
             // An order with no ingredients is never marked ready.
             if (check == listOrders[i].nguyenLieus.Count && check > 0)
             {
-                numberJunks.Add(i);
+                readyOrders.Add(i);
             }
         }
         for (int i = 0; i < spOrderShow.Length; i++)
@@ -163,10 +163,10 @@ public class OrderControll : MonoBehaviour
                 spOrderShow[i].SetActive(true);
             }
         }    
-        for (int i = 0; i < numberJunks.Count; i++)
+        for (int i = 0; i < readyOrders.Count; i++)
         {
-            spOrderShow[numberJunks[i]].transform.GetChild(0).gameObject.SetActive(true);
-            arBtnOrder[numberJunks[i]].transform.GetChild(2).gameObject.SetActive(true);
+            spOrderShow[readyOrders[i]].transform.GetChild(0).gameObject.SetActive(true);
+            arBtnOrder[readyOrders[i]].transform.GetChild(2).gameObject.SetActive(true);
         }
     }
 

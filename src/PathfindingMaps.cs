@@ -31,9 +31,9 @@ public class PathfindingMaps : MonoBehaviour
         b_walkable = true;
         // gridData is null until InitStart or InitData has run.
         gridData.SetWalkable_all(b_walkable);
-        Vector3 Posotion = Maps.transform.position;
-        Posotion.z = -10;
-        Maps.transform.position = Posotion;
+        Vector3 position = Maps.transform.position;
+        position.z = -10;
+        Maps.transform.position = position;
     }
     void ActionMap(){
         Maps.SetActive(true);

@@ -11,15 +11,15 @@ public class PlayerPrefsController
 {
 	
 	// firt
-	public static void setFirtApp(int vl)
+	public static void setFirstApp(int vl)
 	{
 		PlayerPrefs.SetInt("firtapp", vl);
 	}
 
 	/// <summary>
-	/// Returns true until setFirtApp stores a positive value, so a fresh install reports true.
+	/// Returns true until setFirstApp stores a positive value, so a fresh install reports true.
 	/// </summary>
-	public static bool getFirtApp()
+	public static bool getFirstApp()
 	{
 		if (PlayerPrefs.GetInt("firtapp") > 0)
 		{
@@ -30,12 +30,12 @@ public class PlayerPrefsController
 	}	
 	
 	
-	public static void setTrongluaFirtApp(int vl)
+	public static void setTrongluaFirstApp(int vl)
 	{
 		PlayerPrefs.SetInt("trongluafirt", vl);
 	}
 
-	public static bool getFirtTronglua()
+	public static bool getFirstTronglua()
 	{
 		if (PlayerPrefs.GetInt("trongluafirt") > 0)
 		{
@@ -424,15 +424,15 @@ public class PlayerPrefsController
 
     public static bool checkBuilding(string tagnhamay)
     {
-        // Tags that pass Util.checTagTrangtri are always allowed. Tags that pass Util.checTagCayln
+        // Tags that pass Util.checkTagTrangtri are always allowed. Tags that pass Util.checkTagCayln
         // are refused at a count of 4, and all others at 2.
-        if (Util.checTagTrangtri(tagnhamay))
+        if (Util.checkTagTrangtri(tagnhamay))
         {
             return true;
         }
 
        
-            if (Util.checTagCayln(tagnhamay))
+            if (Util.checkTagCayln(tagnhamay))
             {
                 if (getBuilding(tagnhamay) == 4)
                 {
@@ -585,7 +585,7 @@ public class PlayerPrefsController
             // Rewards are worked out on every read from current prices and level rather than
             // stored with the order.
             int exp = getExpOrder(list);
-            int coin = getCointOrder(list);
+            int coin = getCoinOrder(list);
             listOrder.Add(new Order(coin, exp, list));
         }
         return listOrder;
@@ -634,7 +634,7 @@ public class PlayerPrefsController
         return false;
     }
 
-    static int getCointOrder(List<NguyenLieu> itemOrders)
+    static int getCoinOrder(List<NguyenLieu> itemOrders)
     {
         int coin = 0;
         for (int i = 0; i < itemOrders.Count; i++)
@@ -648,16 +648,16 @@ public class PlayerPrefsController
 
     static int getKchoanthanhOrder(List<NguyenLieu> itemOrders)
     {
-        int getKchapthanhOrder = 0;
+        int kc = 0;
         for (int i = 0; i < itemOrders.Count; i++)
         {
             if (getVpKho(itemOrders[i].idsanpham) < itemOrders[i].soluong)
             {
                 // The cost covers only the shortfall: 5 needed, 2 stored and kcpt 3 give 9.
-                getKchapthanhOrder += GameController.instance.dataNongSan.data[itemOrders[i].idsanpham].kcpt * (itemOrders[i].soluong - getVpKho(itemOrders[i].idsanpham));
+                kc += GameController.instance.dataNongSan.data[itemOrders[i].idsanpham].kcpt * (itemOrders[i].soluong - getVpKho(itemOrders[i].idsanpham));
             }
         }
-        return getKchapthanhOrder;
+        return kc;
     }
 
     static int getExpOrder(List<NguyenLieu> itemOrders)
@@ -889,12 +889,12 @@ public class PlayerPrefsController
         return PlayerPrefs.GetInt("Banhang"+idsp);
     }
 
-    public static void setRecevied(int id, int vl)
+    public static void setReceived(int id, int vl)
     {
         PlayerPrefs.SetInt("danhan" + id, vl);
     }
 
-    public static bool getRecevied(int id)
+    public static bool getReceived(int id)
     {
         if (PlayerPrefs.GetInt("danhan" + id) > 0)
         {

@@ -13,7 +13,7 @@ public class ShopControll : MonoBehaviour
     [SerializeField] Transform tfInstanceAllObj;
     [SerializeField] Text txtGold, txtGem;
     DataShop dataShop;
-    int idTabOdl;
+    int idTabOld;
     ScrollRect scrollRect;
     /// <summary>
     /// Data indices from this value upward get no build counter and no count-based lock in
@@ -25,7 +25,7 @@ public class ShopControll : MonoBehaviour
     {
         dataShop = GameController.instance.dataShop;
         // Reopens on the tab used last, which is 0 on the first enable.
-        btnTabClick(idTabOdl);
+        btnTabClick(idTabOld);
         txtGold.text = "" + PlayerPrefsController.getGold();
         txtGem.text = "" + PlayerPrefsController.getGem();
         // Each index range must have exactly as many children as the tab's content holder, because
@@ -49,7 +49,7 @@ public class ShopControll : MonoBehaviour
             imgIconTab[i].SetNativeSize();
             scrollTab[i].SetActive(false);
         }
-        idTabOdl = id;
+        idTabOld = id;
         imgBgrTab[id].sprite = spTabOn;
         imgBgrTab[id].SetNativeSize();
         imgIconTab[id].sprite = spIconTabOn[id];
@@ -74,7 +74,7 @@ public class ShopControll : MonoBehaviour
                     GameObject actObj = Instantiate(dataShop.data[id].obj, Util.centerCamera(), Quaternion.identity, tfInstanceAllObj);
                     actObj.GetComponent<SmallHouse>().checkInstance = true;
                     actObj.GetComponent<SmallHouse>().idcongtrinh = PlayerPrefsController.getBuilding(actObj.tag);
-                    if (Util.checTagNhamay(actObj.tag))
+                    if (Util.checkTagNhamay(actObj.tag))
                     {
                         actObj.GetComponent<NhamayControll>().idNhamay = PlayerPrefsController.getBuilding(actObj.tag);
                     }
@@ -187,11 +187,11 @@ public class ShopControll : MonoBehaviour
         return dataShop.data[id].icon_lock;
     }
 
-    private void showItemShop(GameObject item, Sprite icon, string name, int cell)
+    private void showItemShop(GameObject item, Sprite icon, string name, int giamua)
     {
         item.transform.GetChild(0).GetComponent<Image>().sprite = icon;
         item.transform.GetChild(1).GetComponent<Text>().text = name;
-        item.transform.GetChild(2).GetComponent<Text>().text = cell + "";
+        item.transform.GetChild(2).GetComponent<Text>().text = giamua + "";
     }
 
     /// <summary>
@@ -220,9 +220,9 @@ public class ShopControll : MonoBehaviour
 
     public int getCountBuilding(string tagObj)
     {
-        // Tags accepted by Util.checTagCayln may be built four times, all others twice; the shop
+        // Tags accepted by Util.checkTagCayln may be built four times, all others twice; the shop
         // shows this as the limit, for example "1/2".
-        if (Util.checTagCayln(tagObj))
+        if (Util.checkTagCayln(tagObj))
         {
             return 4;
         }

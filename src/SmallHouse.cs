@@ -54,7 +54,7 @@ public class SmallHouse : MonoBehaviour {
             }
             // On first run the scene position is saved. On later runs the saved position replaces
             // it.
-            if (Util.checkFirtApp)
+            if (Util.checkFirstApp)
             {
                 PlayerPrefsController.setVitri(tag, idcongtrinh, rotateload, transform.position.x, transform.position.y);
             }
@@ -367,7 +367,7 @@ public class SmallHouse : MonoBehaviour {
     public void ButtonRotate()
     {
         transform.localScale = new Vector3(transform.localScale.x * (-1), transform.localScale.y, transform.localScale.z);
-        if (Util.checTagNhamay(gameObject.tag))
+        if (Util.checkTagNhamay(gameObject.tag))
         {
             transform.GetChild(1).localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
             transform.GetChild(transform.childCount - 1).localScale = new Vector3(transform.localScale.x, transform.localScale.y, 0);

@@ -9,7 +9,7 @@ public class TestMove : MonoBehaviour {
     Vector3 m_touchPos;
     public Vector2 target;
     public float speed;
-    Node notStart;
+    Node startNode;
     LORDABEX.Path listPath;
     // Update is called once per frame
     void Update()
@@ -19,14 +19,14 @@ public class TestMove : MonoBehaviour {
 
             m_touchTime = Time.realtimeSinceStartup;
             m_touchPos = Input.mousePosition;
-            notStart = new Node((int)GameManager.instance.FindNodeInMaps(this.transform.position).x, (int)GameManager.instance.FindNodeInMaps(this.transform.position).y);
+            startNode = new Node((int)GameManager.instance.FindNodeInMaps(this.transform.position).x, (int)GameManager.instance.FindNodeInMaps(this.transform.position).y);
         }
         else if (Input.GetMouseButtonUp(0) && Time.realtimeSinceStartup - m_touchTime < 0.2f)
         {
             #region demo move
             target = GameManager.instance.FindNodeInMaps(Camera.main.ScreenToWorldPoint(Input.mousePosition));
             Node endNode = new Node((int)target.x, (int)target.y);
-            listPath = GameManager.instance.FindPath(notStart, endNode);
+            listPath = GameManager.instance.FindPath(startNode, endNode);
             Debug.Log("listPath =" + listPath.m_path.Count);
             #endregion
         }

@@ -9,7 +9,7 @@ public class Util : MonoBehaviour
     /// Global state shared across objects. checkDiChuyen and checkInstance allow only one move or
     /// purchase at a time.
     /// </summary>
-    public static bool showPanel = false, checkFirtApp = false, checkInstance = false, checkDiChuyen=false, viewPlayer= false, mouseDown = false;
+    public static bool showPanel = false, checkFirstApp = false, checkInstance = false, checkDiChuyen=false, viewPlayer= false, mouseDown = false;
     public static Vector3 posOld;
 
     public static int
@@ -76,7 +76,7 @@ public class Util : MonoBehaviour
     {
         return Camera.main.ScreenToWorldPoint(new Vector2(Screen.width / 2, Screen.height / 2));
     }
-    public static bool checTagNhamay(string objtag)
+    public static bool checkTagNhamay(string objtag)
     {
         switch (objtag)
         {
@@ -91,7 +91,7 @@ public class Util : MonoBehaviour
         }
         return false;
     }
-    public static bool checTagTrangtri(string objtag)
+    public static bool checkTagTrangtri(string objtag)
     {
         switch (objtag)
         {
@@ -106,7 +106,7 @@ public class Util : MonoBehaviour
         }
         return false;
     }
-    public static bool checTagConvat(string objtag)
+    public static bool checkTagConvat(string objtag)
     {
         switch (objtag)
         {
@@ -123,7 +123,7 @@ public class Util : MonoBehaviour
         }
         return false;
     }
-    public static bool checTagCayln(string objtag)
+    public static bool checkTagCayln(string objtag)
     {
         switch (objtag)
         {
@@ -164,12 +164,12 @@ public class Util : MonoBehaviour
         return result;
     }
    
-    public static Color getColorText(int countKho,int countNedd)
+    public static Color getColorText(int countKho,int countNeed)
     {
         Color vectorColor;
         ColorUtility.TryParseHtmlString("#FFFFFFFF", out vectorColor);
         // Red only when stock is strictly below the need. Equal counts stay white.
-        if (countKho < countNedd)
+        if (countKho < countNeed)
         {
             ColorUtility.TryParseHtmlString("#FF5858FF", out vectorColor);
         }

@@ -452,7 +452,7 @@ public class TradeTests
                 var data = shopData[id];
                 int built = PlayerPrefsController.getBuilding(data.obj.tag);
                 bool second = id >= 7 && id <= 9 ? built > 1 : built > 0;
-                bool full = id < 23 && built == (Util.checTagCayln(data.obj.tag) ? 4 : 2);
+                bool full = id < 23 && built == (Util.checkTagCayln(data.obj.tag) ? 4 : 2);
                 Assert.True(item.gameObject.activeInHierarchy);
                 Assert.Equal(data.nameE, item.GetChild(1).GetComponent<Text>().text);
                 Assert.Equal(data.giamua + "", item.GetChild(2).GetComponent<Text>().text);
