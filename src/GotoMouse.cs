@@ -90,8 +90,8 @@ public class GotoMouse : MonoBehaviour
                 // remaining distance is under one step.
                 if (Distance == 0)
                 {
-                    // Clearing start here makes arrival fire the dialogue once; the branch at 47
-                    // sets it true again next frame, so the talk call can repeat while vitri is
+                    // Clearing start here makes arrival fire the dialogue once; the vitri branches
+                    // above set it true again next frame, so the talk call can repeat while vitri is
                     // unchanged.
                     Util.start = false;
                     setAnimPlayer("talk");
